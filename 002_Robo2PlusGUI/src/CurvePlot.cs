@@ -61,7 +61,7 @@ namespace Robo2PlusGUI
 
             // Set before Initialize, which reads the mode for the drop-down icon, axis label and
             // cross tooltip.
-            yValueMode = R2PlusResultProperties.ValueMode.Minimum;
+            yValueMode = ValueMode.Minimum;
             Initialize();
         }
         
@@ -187,7 +187,7 @@ namespace Robo2PlusGUI
         {
             get
             {
-                return yValueMode == R2PlusResultProperties.ValueMode.Maximum;
+                return yValueMode == ValueMode.Maximum;
             }
         }
 
@@ -195,7 +195,7 @@ namespace Robo2PlusGUI
         {
             get
             {
-                return yValueMode == R2PlusResultProperties.ValueMode.Minimum;
+                return yValueMode == ValueMode.Minimum;
             }
         }
 
@@ -203,21 +203,21 @@ namespace Robo2PlusGUI
         {
             get
             {
-                return yValueMode == R2PlusResultProperties.ValueMode.AreaUnderTheCurve;
+                return yValueMode == ValueMode.AreaUnderTheCurve;
             }
         }
         public bool ShowAverageCurrent
         {
             get
             {
-                return yValueMode == R2PlusResultProperties.ValueMode.Average;
+                return yValueMode == ValueMode.Average;
             }
         }
         public bool ShowExtremalCurrent
         {
             get
             {
-                return yValueMode == R2PlusResultProperties.ValueMode.Extremum;
+                return yValueMode == ValueMode.Extremum;
             }
         }
 
@@ -351,28 +351,28 @@ namespace Robo2PlusGUI
             dropDownButtonYValue.ShowDropDownArrow = true;
 
             buttonImin = new ToolStripButton();
-            buttonImin.Image = R2PlusResultProperties.ValueMode.Minimum.GetIcon();
-            buttonImin.Text = R2PlusResultProperties.ValueMode.Minimum.GetDescription();
+            buttonImin.Image = ValueMode.Minimum.GetIcon();
+            buttonImin.Text = ValueMode.Minimum.GetDescription();
             buttonImin.Click += new System.EventHandler(this.OnDropDownButtonValueChangedModeClick);
 
             buttonImax = new ToolStripButton();
-            buttonImax.Image = R2PlusResultProperties.ValueMode.Maximum.GetIcon();
-            buttonImax.Text = R2PlusResultProperties.ValueMode.Maximum.GetDescription();
+            buttonImax.Image = ValueMode.Maximum.GetIcon();
+            buttonImax.Text = ValueMode.Maximum.GetDescription();
             buttonImax.Click += new System.EventHandler(this.OnDropDownButtonValueChangedModeClick);
 
             buttonAUC = new ToolStripButton();
-            buttonAUC.Image = R2PlusResultProperties.ValueMode.AreaUnderTheCurve.GetIcon();
-            buttonAUC.Text = R2PlusResultProperties.ValueMode.AreaUnderTheCurve.GetDescription();
+            buttonAUC.Image = ValueMode.AreaUnderTheCurve.GetIcon();
+            buttonAUC.Text = ValueMode.AreaUnderTheCurve.GetDescription();
             buttonAUC.Click += new System.EventHandler(this.OnDropDownButtonValueChangedModeClick);
 
             buttonIaverage = new ToolStripButton();
-            buttonIaverage.Image = R2PlusResultProperties.ValueMode.Average.GetIcon();
-            buttonIaverage.Text = R2PlusResultProperties.ValueMode.Average.GetDescription();
+            buttonIaverage.Image = ValueMode.Average.GetIcon();
+            buttonIaverage.Text = ValueMode.Average.GetDescription();
             buttonIaverage.Click += new System.EventHandler(this.OnDropDownButtonValueChangedModeClick);
 
             buttonIextrem = new ToolStripButton();
-            buttonIextrem.Image = R2PlusResultProperties.ValueMode.Extremum.GetIcon();
-            buttonIextrem.Text = R2PlusResultProperties.ValueMode.Extremum.GetDescription();
+            buttonIextrem.Image = ValueMode.Extremum.GetIcon();
+            buttonIextrem.Text = ValueMode.Extremum.GetDescription();
             buttonIextrem.Click += new System.EventHandler(this.OnDropDownButtonValueChangedModeClick);
             dropDownYValue.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { buttonImin, buttonImax, buttonAUC, buttonIaverage, buttonIextrem });
 
@@ -389,23 +389,23 @@ namespace Robo2PlusGUI
             ToolStripButton button = (ToolStripButton)sender;
             if (button == buttonImin)
             {
-                YValueMode = R2PlusResultProperties.ValueMode.Minimum;
+                YValueMode = ValueMode.Minimum;
             }
             else if (button == buttonImax)
             {
-                YValueMode = R2PlusResultProperties.ValueMode.Maximum;
+                YValueMode = ValueMode.Maximum;
             }
             else if (button == buttonAUC)
             {
-                YValueMode = R2PlusResultProperties.ValueMode.AreaUnderTheCurve;
+                YValueMode = ValueMode.AreaUnderTheCurve;
             }
             else if (button == buttonIaverage)
             {
-                YValueMode = R2PlusResultProperties.ValueMode.Average;
+                YValueMode = ValueMode.Average;
             }
             else if (button == buttonIextrem)
             {
-                YValueMode = R2PlusResultProperties.ValueMode.Extremum;
+                YValueMode = ValueMode.Extremum;
             }
         }
 

@@ -5,7 +5,6 @@ using Iocomp.Classes;
 using Robo2DataDisplay;
 using System.Windows.Forms;
 
-using Robo2DataDisplay.Properties;  // to get resources
 using System.Drawing;
 
 namespace Robo2PlusGUI

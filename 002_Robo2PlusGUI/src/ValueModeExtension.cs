@@ -40,7 +40,7 @@ namespace Robo2PlusGUI
         }
 
         /// <summary>
-        /// Modes with no icon of their own, such as Invisible, get the area-under-curve icon.
+        /// Modes with no icon of their own get the area-under-curve icon.
         /// </summary>
         public static Bitmap GetIcon(this ValueMode value)
         {
@@ -79,23 +79,23 @@ namespace Robo2PlusGUI
         }
 
         /// <summary>
-        /// Maximum has no branch, so Maximum and any unlisted value map to CurrentMode.Minimum.
+        /// Each value mode maps to the current mode of the same name.
         /// </summary>
         public static CurrentMode TranslateToCurrentMode(this ValueMode value)
         {
-            CurrentMode currentMode = CurrentMode.Minimum;
+            CurrentMode currentMode = CurrentMode.Min;
 
-            if (value == ValueMode.Invisible)
+            if (value == ValueMode.Maximum)
             {
-                currentMode = CurrentMode.Invisible;
+                currentMode = CurrentMode.Max;
             }
             else if (value == ValueMode.Minimum)
             {
-                currentMode = CurrentMode.Minimum;
+                currentMode = CurrentMode.Min;
             }
             else if (value == ValueMode.AreaUnderTheCurve)
             {
-                currentMode = CurrentMode.AreaUnderTheCurve;
+                currentMode = CurrentMode.AUC;
             }
             else if (value == ValueMode.Average)
             {

@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace Roboocyte2Plus
 {
-    using IntUIList = LidorSystems.IntegralUI.Lists;
     internal partial class DBListViewQueries
     {
         /// <summary>

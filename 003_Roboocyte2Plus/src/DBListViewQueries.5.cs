@@ -3,9 +3,6 @@ using System.Linq;
 using System.Data;
 using System.Windows.Forms;
 
-using LidorSystems.IntegralUI.Lists;
-using LidorSystems.IntegralUI.Lists.Filters;
-using LidorSystems.IntegralUI.Lists.SchemaXml;
 
 using PropRobo2Analyzer;
 using Analyzer = PropRobo2Analyzer.Analyzer;

@@ -4,8 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using PropRobo2Analyzer;
 using Robo2PlusGUI;
-using LidorSystems.IntegralUI.Lists;
-using LidorSystems.IntegralUI.Lists.TreeListView;
 
 
 namespace Roboocyte2Plus

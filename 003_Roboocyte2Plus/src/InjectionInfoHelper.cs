@@ -1,6 +1,5 @@
 namespace Roboocyte2Plus
 {
-    using Roboocyte2Tools;
     using System;
 
     /// <summary>

@@ -4,7 +4,6 @@ using LidorSystems.IntegralUI;
 using LidorSystems.IntegralUI.Lists;
 using PropRobo2Analyzer;
 using R2PlusResultProperties;
-using Robo2DataDisplay;
 using Robo2DB;
 using Robo2FileIO;
 using Robo2PlusGUI;

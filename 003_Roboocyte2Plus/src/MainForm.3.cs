@@ -2,22 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Nini;
 
-using Robo2DataDisplay;
 using Robo2FileIO;
 using Robo2PlusGUI;
 using Robo2Analyzer;
 using LidorSystems.IntegralUI;
 using RoboPropDll;
 using PropRobo2Analyzer;
+using RoboTools;
 using R2PlusResultProperties;
 using System.Data;
 using System.Drawing;
 using System.Data.SqlClient;
 using LidorSystems.IntegralUI.Lists;
 
-using Globals = RoboTools.Globals;
 using PlateInfo = RoboPropDll.PlateInfo;
 
 namespace Roboocyte2Plus
@@ -532,7 +530,7 @@ namespace Roboocyte2Plus
                     // already set above. Each further row adds one more analysis ROI.
                     foreach (var roi in roiQuery) {
                         if(skip != 0) {
-                             Analyzer.AddAdditionalAnalysisROI(roiFields.GetDefaultAnalysisRoiLeftSamples(), roiFields.GetDefaultAnalysisRoiRightSamples()); 
+                             Analyzer.AddAdditionalAnalysisROI(Conv.SamplesToTime(roi.cL, recInfo.RecordingInfoFields.SampleRate), Conv.SamplesToTime(roi.cR, recInfo.RecordingInfoFields.SampleRate)); 
                         }
                         skip++;
                     }

@@ -8,14 +8,11 @@ using System.IO;
 using System.Windows.Forms;
 
 using Robo2PlusGUI;
+using R2PlusResultProperties;
 
 using LidorSystems.IntegralUI;
-using LidorSystems.IntegralUI.Menus;
-using LidorSystems.IntegralUI.Panels;
 using LidorSystems.IntegralUI.Lists;
-using LidorSystems.IntegralUI.Containers;
 
-using PanelControllerIOC;
 
 using RoboTools;
 using RoboPropDll;
@@ -26,17 +23,11 @@ using PropRobo2Analyzer;
 
 using Robo2Analyzer;
 
-using Robo2DataDisplay;
 
 using Robo2DB;
-using Robo2DB.DataSetRobo2DBTableAdapters;
-using Robo2DB.DataSetRobo2RecordingsTableAdapters;
 
-using Roboocyte2Tools;
-using Roboocyte2Plus.ImportDBTools;
 using Roboocyte2Plus.ExportingTools;
 
-using Ini;
 using Nini.Config;
 
 namespace Roboocyte2Plus
@@ -397,7 +388,7 @@ namespace Roboocyte2Plus
 
                 displayRecording.ResetZoomBox();
 
-                if (wstn.TreeNodeType != TreeNodeType.NONE)
+                if (wstn.TreeNodeType != EnTreeNodeType.unknown)
                 {
                     FillListViews(wstn);
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using LidorSystems.IntegralUI;
-using LidorSystems.IntegralUI.Collections;
 using LidorSystems.IntegralUI.Lists;
 using RoboPropDll;
 using PropRobo2Analyzer;
@@ -317,7 +316,7 @@ namespace Roboocyte2Plus
 			if (!fromControlCheckBox)
 			{
 				UpdateCheckBoxLeakSubtractionState(result == CheckState.Checked,
-					!(result == CheckState.Checked), doFABUpdate: true);
+					!(result == CheckState.Checked), atLeastOneLeakEanbled: true);
 				ShowIVPlot();
 				displayDoseResponsePlot.RemoveAllDRCs();
 				showDoseResponsePlot();

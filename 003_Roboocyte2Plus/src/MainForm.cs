@@ -16,7 +16,6 @@ using Robo2Analyzer;
 
 using R2PlusResultProperties;
 
-using Robo2Analyzer.TreeInfo;
 
 using Robo2DataDisplay;
 using RoboPropDll;
@@ -27,8 +26,6 @@ using PropRobo2Analyzer;
 
 using MSD = Robo2DB.Roboocyte2DataSetTableAdapters;
 
-using Utils;
-using Utils.Extensions;
 
 using RoboTools;
 

@@ -38,14 +38,14 @@ namespace Roboocyte2Plus.ExportingTools
     {
       get
       {
-        return SelectedValueMode == ValueMode.MaxCurrent;
+        return SelectedValueMode == ValueMode.Maximum;
       }
     }
     public Boolean MinimumCurrent
     {
       get
       {
-        return SelectedValueMode == ValueMode.MinCurrent;
+        return SelectedValueMode == ValueMode.Minimum;
       }
     }
     public Boolean AreaUnderTheCurve

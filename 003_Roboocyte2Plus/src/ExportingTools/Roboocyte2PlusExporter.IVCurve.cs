@@ -12,11 +12,11 @@ namespace Roboocyte2Plus.ExportingTools
     {
         SelectedRecInfos selRecInfos;
         public ValueMode SelectedValueMode { get; set; }
-        public Boolean MaximumCurrent { get { return SelectedValueMode == ValueMode.MaximumCurrent; } }
-        public Boolean MinimumCurrent { get { return SelectedValueMode == ValueMode.MinimumCurrent; } }
+        public Boolean MaximumCurrent { get { return SelectedValueMode == ValueMode.Maximum; } }
+        public Boolean MinimumCurrent { get { return SelectedValueMode == ValueMode.Minimum; } }
         public Boolean AreaUnderTheCurve { get { return SelectedValueMode == ValueMode.AreaUnderTheCurve; } }
-        public Boolean ShowAverageCurrent { get { return SelectedValueMode == ValueMode.ShowAverageCurrent; } }
-        public Boolean ShowExtremalCurrent { get { return SelectedValueMode == ValueMode.ShowExtremalCurrent; } }
+        public Boolean ShowAverageCurrent { get { return SelectedValueMode == ValueMode.Average; } }
+        public Boolean ShowExtremalCurrent { get { return SelectedValueMode == ValueMode.Extremum; } }
 
         /// <summary>
         /// The SortedDictionary fixes the column order by header index. The header pass and the row

@@ -1,0 +1,136 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Mono.Data.Sqlite;
+using Robo2DB;
+using Robo2DB.Roboocyte2DataSetTableAdapters;
+using Xunit;
+
+namespace Roboocyte2Plus.Tests
+{
+    /// <summary>Robo2DB on SQLite: layout, typed reading, writing back, bad files.</summary>
+    public class DatabaseTests : IDisposable
+    {
+        readonly string file = Path.Combine(Path.GetTempPath(), "r2db-" + Guid.NewGuid() + ".accdb");
+        Roboocyte2DataSet ds;
+        TableAdapterManager tam;
+
+        public void Dispose() => File.Delete(file);
+
+        /// <summary>Opens the file the way MainForm.InitDatabase does, into a new DataSet.</summary>
+        Robo2DBManager Open()
+        {
+            ds = new Roboocyte2DataSet();
+            tam = new TableAdapterManager
+            {
+                PlatesTableAdapter = new PlatesTableAdapter(), PlateRecordingsTableAdapter = new PlateRecordingsTableAdapter(),
+                CorrectionROIsTableAdapter = new CorrectionROIsTableAdapter(), AnalysisROIsTableAdapter = new AnalysisROIsTableAdapter(),
+                ROICompoundsTableAdapter = new ROICompoundsTableAdapter(), AppliedCompoundsTableAdapter = new AppliedCompoundsTableAdapter(),
+                SampleInfosTableAdapter = new SampleInfosTableAdapter(), SampleTableAdapter = new SampleTableAdapter(),
+                VersionHistoryTableAdapter = new VersionHistoryTableAdapter(),
+            };
+            var man = new Robo2DBManager(tam, ds);
+            var updater = new DBVersionUpdater();
+            updater.CreateUpdateTableR2V2();
+            DBUpdateResult res = updater.PerformDBUpdate(file, man, "2.1.0");
+            Assert.True(res.Success, res.Message);
+            man.InitDatabase(file);
+            return man;
+        }
+
+        void Sql(string sql, params object[] values)
+        {
+            using (var c = new SqliteConnection("Data Source=" + file))
+            using (var cmd = new SqliteCommand(sql, c))
+            {
+                c.Open();
+                for (int i = 0; i < values.Length; i++)
+                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void EmptyFileGetsLayoutAndReopens()
+        {
+            Assert.False(File.Exists(file));
+            Robo2DBManager man = Open();
+            Assert.True(File.Exists(file));
+            Assert.Equal(9, ds.Tables.Count);
+            Assert.Equal(1, ds.Tables.Cast<DataTable>().Sum(t => t.Rows.Count));
+            Assert.Equal(file, Robo2DBManager.CurrentDatabase);
+            Assert.False(man.PlateInDatabase(Guid.NewGuid().ToString(), out _));
+            // Reopening keeps the layout and records the version once.
+            man = Open();
+            Assert.Single(ds.Tables["VersionHistory"].Rows);
+            Assert.Equal("2.1.0", man.GetLatestDBVersion(file));
+        }
+
+        [Fact]
+        public void RowsAreReadWithTheColumnTypesAndRelations()
+        {
+            Open();
+            string guid = Guid.NewGuid().ToString();
+            Sql("INSERT INTO Plates (PlateID, PlateGUID, PlateFile) VALUES ('P1', @p0, 'P1.rpf')", guid);
+            Sql("INSERT INTO PlateRecordings (PlateID, PlateGUID, RecordingID, WellID, Enabled, TimestampStart, RelevantVoltage) VALUES ('P1', @p0, 7, 3, @p1, @p2, @p3)",
+                guid, true, new DateTime(2020, 5, 6, 7, 8, 9), int.MinValue);
+            Sql("INSERT INTO CorrectionROIs (PlateID, WellID, RecordingID, BaselineCorrectionOn, BaselineAverage) VALUES ('P1', 3, 7, 0, -12345)");
+            Sql("INSERT INTO AnalysisROIs (PlateID, WellID, RecordingID, RoiIndex, Area) VALUES ('P1', 3, 7, 0, 1.5)");
+            Sql("INSERT INTO ROICompounds (PlateID, RecordingID, RoiIndex, Conc1) VALUES ('P1', 7, 0, @p0)", 0.1m);
+            Robo2DBManager man = Open();
+
+            Assert.True(man.PlateInDatabase(guid, out string plateID));
+            Assert.Equal("P1", plateID);
+            DataRow rec = ds.PlateRecordings.Rows[0];
+            Assert.Equal(7, rec.Field<int>("RecordingID"));
+            Assert.True(rec.Field<bool>("Enabled"));
+            Assert.Equal(int.MinValue, rec.Field<int>("RelevantVoltage"));
+            Assert.Equal(new DateTime(2020, 5, 6, 7, 8, 9), rec.Field<DateTime>("TimestampStart"));
+            Assert.Equal(guid, rec.Field<string>("PlateGuid"));
+            DataRow corr = Assert.Single(rec.GetChildRows(ds.Relations["PlateRecordingsROIs"]));
+            Assert.False((bool)corr["BaselineCorrectionOn"]);
+            Assert.Equal(-12345, (int)corr["BaselineAverage"]);
+            DataRow roi = Assert.Single(rec.GetChildRows(ds.Relations["PlateRecordingsAdditionalROIs"]));
+            Assert.Equal(1.5, roi.Field<double>("Area"));
+            DataRow comp = Assert.Single(roi.GetChildRows(ds.Relations["AnalysisROIsROICompounds"]));
+            Assert.Equal(0.1m, comp.Field<decimal?>("Conc1"));
+            Assert.Null(ds.Tables["RoiCompounds"].Rows[0].Field<string>("ConcUnit1"));
+        }
+
+        [Fact]
+        public void UpdateWritesModifiedRowsByKey()
+        {
+            Open();
+            foreach (int rec in new[] { 1, 2 })
+            {
+                Sql("INSERT INTO PlateRecordings (PlateID, RecordingID, WellID, Enabled) VALUES ('P1', @p0, 0, 1)", rec);
+                Sql("INSERT INTO CorrectionROIs (PlateID, WellID, RecordingID, BaselineCursorLeft) VALUES ('P1', 0, @p0, 10)", rec);
+                Sql("INSERT INTO AnalysisROIs (PlateID, WellID, RecordingID, RoiIndex, Area) VALUES ('P1', 0, @p0, 0, 1.0)", rec);
+            }
+            Open();
+            Func<DataTable, DataRow> second = t => t.AsEnumerable().Single(r => r.Field<int>("RecordingID") == 2);
+            second(ds.PlateRecordings).SetField("Enabled", false);
+            second(ds.CorrectionROIs).SetField("BaselineCursorLeft", 99);
+            second(ds.AnalysisROIs).SetField<double>("Area", 2.25);
+            Assert.Equal(1, tam.PlateRecordingsTableAdapter.Update(ds.PlateRecordings));
+            Assert.Equal(1, tam.CorrectionROIsTableAdapter.Update(ds.CorrectionROIs));
+            Assert.Equal(1, tam.AnalysisROIsTableAdapter.Update(ds.AnalysisROIs));
+            Assert.Equal(0, tam.AnalysisROIsTableAdapter.Update(ds.AnalysisROIs));
+
+            Open();
+            Assert.Equal(new[] { true, false }, ds.PlateRecordings.AsEnumerable().OrderBy(r => r.Field<int>("RecordingID")).Select(r => r.Field<bool>("Enabled")));
+            Assert.Equal(new[] { 10, 99 }, ds.CorrectionROIs.AsEnumerable().OrderBy(r => r.Field<int>("RecordingID")).Select(r => r.Field<int>("BaselineCursorLeft")));
+            Assert.Equal(new[] { 1.0, 2.25 }, ds.AnalysisROIs.AsEnumerable().OrderBy(r => r.Field<int>("RecordingID")).Select(r => r.Field<double>("Area")));
+        }
+
+        [Fact]
+        public void FileThatIsNotADatabaseFails()
+        {
+            File.WriteAllText(file, "This is a plain text file, not a database. It is long enough to fill a header.\n" + new string('x', 200));
+            DBUpdateResult res = new DBVersionUpdater().PerformDBUpdate(file, null, "2.1.0");
+            Assert.False(res.Success);
+            Assert.False(string.IsNullOrEmpty(res.Message));
+        }
+    }
+}
