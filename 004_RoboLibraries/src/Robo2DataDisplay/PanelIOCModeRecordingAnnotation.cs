@@ -195,7 +195,7 @@ namespace Robo2DataDisplay
                 }
                 return;
             }
-            double x = plot.PixelToX(e.X) / xAxisUnitFactor;
+            double x = Math.Round(plot.PixelToX(e.X) / xAxisUnitFactor);
             if (dragged.IsROI ? RoiCursorsLeftBoundedToZero : LineCursorsLeftBoundedToZero)
             {
                 x = Math.Max(0, x);
