@@ -468,18 +468,17 @@ namespace Roboocyte2Plus {
             // panelVoltagePlot
             this.panelVoltagePlot.BackColor = System.Drawing.Color.LightSteelBlue;
             this.panelVoltagePlot.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.panelVoltagePlot.Location = new System.Drawing.Point(0, 306);
+            this.panelVoltagePlot.Location = new System.Drawing.Point(0, 213);
             this.panelVoltagePlot.Name = "panelVoltagePlot";
-            this.panelVoltagePlot.Size = new System.Drawing.Size(539, 17);
+            this.panelVoltagePlot.Size = new System.Drawing.Size(539, 110);
             this.panelVoltagePlot.TabIndex = 2;
-            this.panelVoltagePlot.Visible = false;
             // panelCurrentPlot
             this.panelCurrentPlot.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.panelCurrentPlot.Location = new System.Drawing.Point(0, 0);
             this.panelCurrentPlot.Name = "panelCurrentPlot";
-            this.panelCurrentPlot.Size = new System.Drawing.Size(539, 311);
+            this.panelCurrentPlot.Size = new System.Drawing.Size(539, 205);
             this.panelCurrentPlot.TabIndex = 1;
             // panelRawDataPlotControls
             this.panelRawDataPlotControls.Controls.Add(this.buttonShowHideCorrectionROIs);

@@ -356,6 +356,7 @@ namespace Roboocyte2Plus
                 displayRecording.AddChannel(recInfo.ChannelID);
                 displayRecording.AddRawDataSegment(recInfo.ChannelID, recInfo.RecordingInfoFields.WellID, 
                     recInfo.RecordingInfoFields.RecordingID, segment.TimeStamp, segment.Data, segment.Tick);
+                UpdateDisplayVoltageTrace(recInfo, null);
             }
         }
 

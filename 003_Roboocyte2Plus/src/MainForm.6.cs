@@ -86,6 +86,9 @@ namespace Roboocyte2Plus
 
                 tlvResults.ResumeUpdate();
                 tlvSettings.ResumeUpdate();
+                // Re-analyse and store as a drag of the two ROIs does.
+                OnDisplayRecordingEvtROICursor(displayRecording, new Robo2DataDisplay.PanelIOC.ROICursorEventArgs(AnalysisROIs.BASELINE_ROI_DISPLAY_ID, propAnalyzer.AllROIs.BaselineROI.Left, propAnalyzer.AllROIs.BaselineROI.Right));
+                OnDisplayRecordingEvtROICursor(displayRecording, new Robo2DataDisplay.PanelIOC.ROICursorEventArgs(AnalysisROIs.ANALYSIS_ROI_DISPLAY_ID, propAnalyzer.AllROIs.GetAnalysisROI().Left, propAnalyzer.AllROIs.GetAnalysisROI().Right));
             }
         }
 
@@ -502,6 +505,9 @@ namespace Roboocyte2Plus
             displayRecording.SetROICursor(AnalysisROIs.ANALYSIS_ROI_DISPLAY_ID, (double)propAnalyzer.AllROIs.GetAnalysisROI().Left, (double)propAnalyzer.AllROIs.GetAnalysisROI().Right);
             displayRecording.SetLineCursor(AnalysisROIs.DRIFTCORRECTION_CURSOR_LEFT_ID, (double)propAnalyzer.AllROIs.DriftCursorLeft.Position);
             displayRecording.SetLineCursor(AnalysisROIs.DRIFTCORRECTION_CURSOR_RIGHT_ID, (double)propAnalyzer.AllROIs.DriftCursorRight.Position);
+            // Re-analyse and store as a drag of the two ROIs does.
+            OnDisplayRecordingEvtROICursor(displayRecording, new Robo2DataDisplay.PanelIOC.ROICursorEventArgs(AnalysisROIs.BASELINE_ROI_DISPLAY_ID, propAnalyzer.AllROIs.BaselineROI.Left, propAnalyzer.AllROIs.BaselineROI.Right));
+            OnDisplayRecordingEvtROICursor(displayRecording, new Robo2DataDisplay.PanelIOC.ROICursorEventArgs(AnalysisROIs.ANALYSIS_ROI_DISPLAY_ID, propAnalyzer.AllROIs.GetAnalysisROI().Left, propAnalyzer.AllROIs.GetAnalysisROI().Right));
         }
                 
 

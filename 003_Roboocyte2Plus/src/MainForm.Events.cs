@@ -415,7 +415,7 @@ namespace Roboocyte2Plus
                             tlv.Nodes[node.Index].Checked = node.Checked;
                             tlv.Nodes[node.Index].Selected = node.Selected;
 
-                            if (!rlvTag1.IsIVCurveHeader)
+                            if (!rlvTag1.IsIVCurveHeader && !rlvTag1.IsSeriesHeader)
                             {
 
                                 // For a plain recording, all child nodes (its ROI rows) take the
@@ -430,7 +430,7 @@ namespace Roboocyte2Plus
                             }
                             else
                             {
-                                // An IV curve header that has focus was clicked itself, so its
+                                // An IV curve or series header that has focus was clicked itself, so its
                                 // selection spreads to every sweep below it. If it lacks focus,
                                 // each sweep keeps its own selection instead. Both branches assume
                                 // the other list has the same child structure under the header,
@@ -647,6 +647,8 @@ namespace Roboocyte2Plus
 
         private void UpdateDisplayVoltageTrace(SelectedRecInfo recInfo, AnalyzerResult result)
         {
+            this.displayVoltage.ReplaceTrace(PropAmplifier.CHID_UV, recInfo.RecordingInfoFields.WellID, recInfo.RecordingInfoFields.RecordingID,
+                Analyzer.GetVoltageData(recInfo.RecordingInfoFields.RecordingID), RoboTools.Conv.GetTick(recInfo.RecordingInfoFields.SampleRate));
         }
 
         /// <summary>

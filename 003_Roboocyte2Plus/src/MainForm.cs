@@ -497,8 +497,10 @@ namespace Roboocyte2Plus
         {
             RemovePlateEntriesFromGui();
             // Dropping the query helper means nothing can query the closed plate. Database
-            // selection is enabled again only while no plate is open.
+            // selection is enabled again only while no plate is open. No tree node is chosen any
+            // more, so changing the time unit has no lists to refill.
             dbQueryHelper = null;
+            wstn = new WellSeriesTreeTag(EnTreeNodeType.unknown, -1);
 
             this.Text = Application.ProductName;
 
@@ -544,6 +546,12 @@ namespace Roboocyte2Plus
 
         private void LoadPlate(String fileName)
         {
+            // The open plate's settings and raw data reader are put aside: they come back when the
+            // new plate is not taken, and the reader is closed once it is.
+            PlateSettings openPlateSettings = plateSettings;
+            RawDataReader openDataReader = dataReader;
+            dataReader = new RawDataReader();
+            bool opened = false;
             try {
                 Tuple<bool, String> iniTuple = GetPlateIniFilename();
                 // The plate file cannot be read without Plate.ini. If that file is missing or has
@@ -553,31 +561,33 @@ namespace Roboocyte2Plus
                     return;
                 }
                 // If the file is missing here, for example an old recent-list entry, a message is
-                // shown and the screen is left as it is.
+                // shown, the entry is dropped from the recent list and the screen is left as it is.
                 if (File.Exists(fileName) == false) {
                     String msg = "Plate file not found: " + fileName;
                     DisplayStandardErrorMessage(msg);
+                    mruMenu.RemoveFile(fileName);
                     return;
                 }
 
                 this.Cursor = Cursors.WaitCursor;
 
                 // The lists, plots and curves are cleared only after the new plate and its raw
-                // data have opened. If the files fail to open, the plate already shown stays on
-                // screen.
+                // data have opened and the plate was found in the database. Otherwise the plate
+                // already shown stays on screen.
                 if (DoLoadFile(fileName, iniTuple.Item2)) {
                     try {
-                        ClearListViews();
-                        PlotClear();
-                        displayDoseResponsePlot.RemoveAllDRCs();
-                        doseResponseCurves.Clear();
-                        displayIVPlot.RemoveChannels();
                         // 0 means the plate's GUID is in the database under the same plate ID, 2
                         // means the GUID is there under a different ID, and any other value means
                         // it is not found. Only on 0 are the lists filled, the title set and the
                         // file added to the recent list.
                         int result = CheckPlateInDatabase(plateSettings.PlateInfo.guid.ToString(), plateSettings.PlateInfo.PlateID);
                         if (result == 0) {
+                            ClearListViews();
+                            PlotClear();
+                            displayDoseResponsePlot.RemoveAllDRCs();
+                            doseResponseCurves.Clear();
+                            displayIVPlot.RemoveChannels();
+                            opened = true;
                             dbQueryHelper = new DBListViewQueries(roboocyte2DataSet, plateSettings.PlateInfo.PlateID, plateSettings.PlateInfo.guid.ToString());
                             QueryAndFillTreeView(plateSettings.PlateInfo.PlateID);
                             this.Text = Application.ProductName + " - " + plateSettings.PlateInfo.PlateID;
@@ -599,13 +609,6 @@ namespace Roboocyte2Plus
                         DisplayStandardErrorMessage(errorMsg);
                         mruMenu.RemoveFile(fileName);
                     }
-
-                    // This runs whether the lookup worked or not, so no dose-response curve built
-                    // while the lists were filled outlives the load. The curve collection and the
-                    // plot are cleared together so the plot never holds curves the collection has
-                    // lost.
-                    displayDoseResponsePlot.RemoveAllDRCs();
-                    doseResponseCurves.Clear();
                 }
             } catch (FileNotFoundException fnfe) {
                 String errorMsg = "Raw data file for the plate is missing: " + fnfe.Message;
@@ -614,6 +617,13 @@ namespace Roboocyte2Plus
                 String errorMsg = "Could not load plate file: " + fioe.Message;
                 DisplayStandardErrorMessage(errorMsg);
             } finally {
+                if (opened) {
+                    openDataReader.Close();
+                } else {
+                    dataReader.Close();
+                    dataReader = openDataReader;
+                    plateSettings = openPlateSettings;
+                }
                 // The cursor is reset in finally, so it also returns to normal after an exception
                 // that is not caught here.
                 this.Cursor = Cursors.Default;
@@ -651,8 +661,7 @@ namespace Roboocyte2Plus
             plateSettings = new PlateSettings();
             Tuple<bool, String> tuple = plateSettings.LoadForRoboocyte2(plateFile, iniFile);
             if (tuple.Item1) {
-                // Any raw data file still open from the last plate is closed before a new one is
-                // opened, so only one is ever held.
+                // LoadPlate hands in a new reader and closes the last plate's once this one is taken.
                 dataReader.Close();
                 if (plateSettings.IsRoboInjectFile == false) {
                     // The raw data file must sit beside the plate file with the same base name and

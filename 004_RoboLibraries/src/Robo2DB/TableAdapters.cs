@@ -66,7 +66,8 @@ namespace Robo2DB.Roboocyte2DataSetTableAdapters
                 {
                     for (int i = 0; i < cols.Length; i++)
                     {
-                        object v = r.GetValue(i);
+                        // GetValue gives a REAL column as Single; GetDouble keeps the stored value.
+                        object v = cols[i].DataType == typeof(double) && !r.IsDBNull(i) ? r.GetDouble(i) : r.GetValue(i);
                         values[i] = v is DBNull || v.GetType() == cols[i].DataType ? v : Convert.ChangeType(v, cols[i].DataType, CultureInfo.InvariantCulture);
                     }
                     table.LoadDataRow(values, true);
