@@ -163,7 +163,7 @@ namespace Robo2PlusGUI
                 drc.Fit = (DataFit)Activator.CreateInstance(this.selectedFittingMethod, true);
             }
 
-            List<Double> parameterSet = GetDrcFitParams(drc);
+            List<Double> parameterSet = GetDrcFitParams(drc, showIntialParametersOfTheFit);
 
             textBoxParameter1.Text = parameterSet[0].ToString();
             textBoxParameter2.Text = parameterSet[1].ToString();

@@ -349,7 +349,7 @@ namespace Roboocyte2Plus
                     {
                         MessageList.Add("Dose Response Curves: Nothing to export");
                     }
-                    
+                }
                     if(MessageList.Count > 0)
                     {
                         String Message = "Export Summary:\n";
@@ -361,7 +361,6 @@ namespace Roboocyte2Plus
 
                         GeneralGUITools.DisplayStandardInfoMessage(Message);
                     }
-                }
 
                 #endregion
 

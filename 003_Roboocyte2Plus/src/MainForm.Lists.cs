@@ -315,8 +315,7 @@ namespace Roboocyte2Plus
 			// checkbox path does this once for all rows.
 			if (!fromControlCheckBox)
 			{
-				UpdateCheckBoxLeakSubtractionState(result == CheckState.Checked,
-					!(result == CheckState.Checked), atLeastOneLeakEanbled: true);
+				UpdateAggregateStates();
 				ShowIVPlot();
 				displayDoseResponsePlot.RemoveAllDRCs();
 				showDoseResponsePlot();
@@ -484,8 +483,7 @@ namespace Roboocyte2Plus
 			}
 			if (!fromControlCheckBox)
 			{
-				UpdateCheckBoxDriftCorrectionState(result == CheckState.Checked,
-					!(result == CheckState.Checked));
+				UpdateAggregateStates();
 
 				ShowIVPlot();
 
@@ -522,8 +520,7 @@ namespace Roboocyte2Plus
 			}
 			if (!fromControlCheckBox)
 			{
-				UpdateCheckBoxBaselineSubtractionState(result == CheckState.Checked,
-					!(result == CheckState.Checked));
+				UpdateAggregateStates();
 
 				ShowIVPlot();
 
