@@ -350,17 +350,17 @@ namespace Roboocyte2Plus
                         MessageList.Add("Dose Response Curves: Nothing to export");
                     }
                 }
-                    if(MessageList.Count > 0)
+                if(MessageList.Count > 0)
+                {
+                    String Message = "Export Summary:\n";
+                    foreach(String Element in MessageList)
                     {
-                        String Message = "Export Summary:\n";
-                        foreach(String Element in MessageList)
-                        {
-                            Message += Element;
-                            Message += "\n";
-                        }
-
-                        GeneralGUITools.DisplayStandardInfoMessage(Message);
+                        Message += Element;
+                        Message += "\n";
                     }
+
+                    GeneralGUITools.DisplayStandardInfoMessage(Message);
+                }
 
                 #endregion
 

@@ -315,7 +315,8 @@ namespace Roboocyte2Plus
 			// checkbox path does this once for all rows.
 			if (!fromControlCheckBox)
 			{
-				UpdateAggregateStates();
+				UpdateCheckBoxLeakSubtractionState(result == CheckState.Checked,
+					!(result == CheckState.Checked), atLeastOneLeakEanbled: true);
 				ShowIVPlot();
 				displayDoseResponsePlot.RemoveAllDRCs();
 				showDoseResponsePlot();
@@ -483,7 +484,8 @@ namespace Roboocyte2Plus
 			}
 			if (!fromControlCheckBox)
 			{
-				UpdateAggregateStates();
+				UpdateCheckBoxDriftCorrectionState(result == CheckState.Checked,
+					!(result == CheckState.Checked));
 
 				ShowIVPlot();
 
@@ -520,7 +522,8 @@ namespace Roboocyte2Plus
 			}
 			if (!fromControlCheckBox)
 			{
-				UpdateAggregateStates();
+				UpdateCheckBoxBaselineSubtractionState(result == CheckState.Checked,
+					!(result == CheckState.Checked));
 
 				ShowIVPlot();
 

@@ -504,9 +504,10 @@ namespace Roboocyte2Plus.ExportingTools
                         {
                             if (newExportDesciption)
                             {
-                                // The value farther from the baseline (or from zero without
-                                // correction) is exported. With min -300, max 200 and baseline
-                                // -100: |200+100| = 300 > |-300+100| = 200, so 200 is chosen.
+                                // The value farther from the baseline (or from zero with
+                                // correction, as the values are then baseline-subtracted) is
+                                // exported. With min -300, max 200 and baseline -100 uncorrected:
+                                // |200+100| = 300 > |-300+100| = 200, so 200 is chosen.
                                 int minval = (int)ahRow["Minimum"];
                                 int maxval = (int)ahRow["Maximum"];
                                 int currBaseLineLevel = (int)concentrationRow["BaselineAverage"];
@@ -514,7 +515,7 @@ namespace Roboocyte2Plus.ExportingTools
                                 int absMinBlBback;
                                 int absMaxBlBack;
 
-                                if (baselineCorrectionOn == true)
+                                if (baselineCorrectionOn == false)
                                 {
                                     absMinBlBback = Math.Abs(maxval - currBaseLineLevel);
                                     absMaxBlBack = Math.Abs(minval - currBaseLineLevel);
