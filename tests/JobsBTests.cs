@@ -131,7 +131,7 @@ namespace Roboocyte2Plus.Tests
                 // Valve 2 at 2 s and valve 1 at 7 s, numbered from 1 on the plot.
                 Assert.Equal(new[] { "2000 V3", "7000 V2" }, ((List<KeyValuePair<double, string>>)Member(d, "chAnnotations")).Select(a => a.Key + " " + a.Value));
                 // The list shows the stored results; the analysis subtracts the baseline (the rows say so).
-                Assert.Equal(new[] { "-39", "6808", "2000", "8000" }, new[] { 4, 5, 10, 11 }.Select(i => Row(h, "tlvResults", 6).SubItems[i].Text));
+                Assert.Equal(new[] { "-38", "6808", "2000", "8000" }, new[] { 4, 5, 10, 11 }.Select(i => Row(h, "tlvResults", 6).SubItems[i].Text));
                 Assert.InRange(Result(h, 0).GetMaximum(0), -5000, 5000);
 
                 Select(h, 1, 6);

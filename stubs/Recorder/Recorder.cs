@@ -217,9 +217,10 @@ namespace Recorder
                         Insert(c, "CorrectionROIs", "PlateID, WellID, RecordingID, BaselineCursorLeft, BaselineCursorRight, " +
                             "DriftCorrectionCursorLeft, DriftCorrectionCursorRight, BaselineCorrectionOn, DriftCorrectionOn, BaselineAverage",
                             plateID, r.Well, r.ID, r.BaseL, r.BaseR, r.DriftL, r.DriftR, true, false, (int)Math.Round(baseAvg));
+                        // Baseline correction is on, so the stored results are those of the baseline-corrected trace.
                         for (int roi = 0; roi < r.Rois.Count; roi++) {
                             var (l, rt) = r.Rois[roi];
-                            int[] s = r.I.Skip(l).Take(rt - l).ToArray();
+                            int[] s = r.I.Skip(l).Take(rt - l).Select(x => x - (int)Math.Round(baseAvg)).ToArray();
                             int min = s.Min(), max = s.Max();
                             Insert(c, "AnalysisROIs", "PlateID, WellID, RecordingID, RoiIndex, Minimum, PosMinimum, Maximum, PosMaximum, " +
                                 "Average, Area, AnalysisCursorLeft, AnalysisCursorRight",
