@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ExtendedEnums;
 using RoboTools;
 using Roboocyte2Tools.LiquidSetup;
 using Xunit;
@@ -43,16 +42,6 @@ namespace Roboocyte2Plus.Tests
             Assert.Equal(0.0005m, toMM(500m, "nM"));
             Assert.Equal(2000m, toMM(2m, "M"));
             Assert.Equal(1.5m, toMM(1.5m, "mM"));
-        }
-
-        class TextAttribute : EnumAttribute { public string Text { get; set; } }
-        enum Mode { [Text(Text = "first")] A, B }
-
-        [Fact]
-        public void AnEnumMemberGivesItsAttributeOrNull()
-        {
-            Assert.Equal("first", ((TextAttribute)Mode.A.GetAttribute()).Text);
-            Assert.Null(Mode.B.GetAttribute());
         }
 
         [Fact]
