@@ -59,7 +59,7 @@ namespace Roboocyte2Plus.Tests
             DoseResponsePlot dr = new DoseResponsePlot(new PropertyGUIMode(), new DoseResponseCurveCollection());
             dr.Size = new Size(800, 400);
             Plot plot = PlotOf(dr);
-            ToolStrip strip = dr.Controls.OfType<ToolStrip>().Single();
+            ToolStrip strip = dr.Controls.OfType<ToolStrip>().Last();
 
             Assert.Equal(dr.DisplayRectangle.Width, plot.Width);
             Assert.Equal(strip.Top, plot.Bottom);

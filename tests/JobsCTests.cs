@@ -133,8 +133,10 @@ namespace Roboocyte2Plus.Tests
                 Assert.Equal(new[] { plot.XAxes[0].Min, 0 }, plot.Annotations.Select(a => a.Point1X));
                 Click(iv, "buttonHelpingCross");
                 Assert.Empty(plot.Annotations);
+                int height = plot.Height;
                 Click(iv, "buttonEditPlot");
                 Assert.True(iv.IocompToolStripVisible);
+                Assert.True(plot.Height < height);
             }
         }
 

@@ -61,8 +61,16 @@ namespace Robo2DataDisplay
         /// <summary>The area the plot gets: the client area less padding and tool strips.</summary>
         protected Rectangle rectDisplay;
 
+        /// <summary>The plot's own tool strip (Iocomp's toolbar), shown through IocompToolStripVisible: its Zoom Box button.</summary>
+        readonly ToolStrip plotToolStrip = new ToolStrip { Dock = DockStyle.Bottom, GripStyle = ToolStripGripStyle.Hidden, Visible = false };
+        protected readonly ToolStripButton plotZoomBoxButton = new ToolStripButton("Zoom Box") { CheckOnClick = true, ToolTipText = "Drag a box in the plot to zoom into it" };
+        bool iocompToolStripVisible;
+
         public PanelIOC()
         {
+            plotZoomBoxButton.Click += (s, e) => plot.ToolBarAdapter.DoButtonClickZoomBox();
+            plotToolStrip.Items.Add(plotZoomBoxButton);
+            Controls.Add(plotToolStrip);
             Controls.Add(plot);
             plot.Paint += OnPlotPaint;
             LayoutPlot();
@@ -78,8 +86,11 @@ namespace Robo2DataDisplay
             set { plot.YAxes[yAxisID].TitleText = value; }
         }
 
-        /// <summary>The stand-in plot has no tool strip of its own; the state is only kept.</summary>
-        public bool IocompToolStripVisible { get; set; }
+        public bool IocompToolStripVisible
+        {
+            get { return iocompToolStripVisible; }
+            set { iocompToolStripVisible = plotToolStrip.Visible = value; LayoutPlot(); }
+        }
 
         /// <summary>Space between the panel's border and the plot and strips.</summary>
         public Padding PaddingControls
@@ -128,6 +139,10 @@ namespace Robo2DataDisplay
                 {
                     r.Y += strip.Height;
                 }
+            }
+            if (iocompToolStripVisible)
+            {
+                r.Height -= plotToolStrip.Height;
             }
             r.Height = Math.Max(0, r.Height);
             rectDisplay = r;

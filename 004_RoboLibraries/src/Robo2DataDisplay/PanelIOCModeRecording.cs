@@ -25,16 +25,11 @@ namespace Robo2DataDisplay
         readonly Dictionary<int, int> newTraces = new Dictionary<int, int>();
         /// <summary>(channel, well, recording) → its trace.</summary>
         readonly Dictionary<Tuple<int, int, int>, Recording> recordings = new Dictionary<Tuple<int, int, int>, Recording>();
-        readonly ToolStripButton buttonZoomBox = new ToolStripButton("Zoom Box");
 
         public PanelIOCModeRecording(PropertyGUIMode propGUI)
         {
             this.propGUI = propGUI;
-            int strip = AddToolStrip(DockStyle.Bottom, false);
-            buttonZoomBox.CheckOnClick = true;
-            buttonZoomBox.ToolTipText = "Drag a box in the plot to zoom into it";
-            buttonZoomBox.Click += (s, e) => plot.ToolBarAdapter.DoButtonClickZoomBox();
-            AddToolStripItem(strip, buttonZoomBox);
+            IocompToolStripVisible = true;
             UpdateUI();
         }
 
@@ -141,7 +136,7 @@ namespace Robo2DataDisplay
             {
                 plot.ToolBarAdapter.DoButtonClickZoomBox();
             }
-            buttonZoomBox.Checked = false;
+            plotZoomBoxButton.Checked = false;
         }
 
         /// <summary>Adds a trace in the next colour for the next recording of the channel; AddRawDataSegment fills it.</summary>
