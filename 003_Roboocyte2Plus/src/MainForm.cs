@@ -609,6 +609,14 @@ namespace Roboocyte2Plus
                         DisplayStandardErrorMessage(errorMsg);
                         mruMenu.RemoveFile(fileName);
                     }
+
+                    // Once the plate is taken, no dose-response curve built while the lists were
+                    // filled outlives the load. The curve collection and the plot are cleared
+                    // together so the plot never holds curves the collection has lost.
+                    if (opened) {
+                        displayDoseResponsePlot.RemoveAllDRCs();
+                        doseResponseCurves.Clear();
+                    }
                 }
             } catch (FileNotFoundException fnfe) {
                 String errorMsg = "Raw data file for the plate is missing: " + fnfe.Message;
