@@ -5,14 +5,14 @@ using System.Linq;
 namespace Roboocyte2Plus
 {
     /// <summary>
-    /// Maps database columns to list headings, value types, the lists showing them and display converters.
+    /// Maps database columns to list headings, the lists showing them and display converters (the value types
+    /// handed to BuildUpMap are not needed: the exporter takes the types from the DataSet).
     /// Entries are positional (ListViewHelper addresses them by index); a DB column may appear in several entries.
     /// </summary>
     class DBtoViewColumnMap
     {
         private List<string> dbColumnNames = new List<string>();
         private List<string> viewColumnNames = new List<string>();
-        private List<TypeCode> types = new List<TypeCode>();
         private List<ISet<string>> treeMembership = new List<ISet<string>>();
         private Dictionary<string, Func<object, string>> converters = new Dictionary<string, Func<object, string>>();
 
@@ -20,7 +20,6 @@ namespace Roboocyte2Plus
         {
             this.dbColumnNames = dbColumnNames;
             this.viewColumnNames = viewColumnNames;
-            this.types = types;
             this.treeMembership = treeMembership;
         }
 

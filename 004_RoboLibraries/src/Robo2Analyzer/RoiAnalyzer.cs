@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using PropRobo2Analyzer;
 using RoboPropDll;
+using RoboTools;
 
 namespace Robo2Analyzer
 {
@@ -22,9 +23,9 @@ namespace Robo2Analyzer
         readonly PropAnalyzer prop;
         readonly Dictionary<int, Recording> recordings = new Dictionary<int, Recording>();
 
-        // Pending ROIs (set by the Set calls) and the applied ones (taken over by ApplyROIs), in µs.
-        long baseL, baseR, anaL, anaR, driftL, driftR;
-        long appliedBaseL, appliedBaseR, appliedAnaL, appliedAnaR, appliedDriftL, appliedDriftR;
+        // Pending drift cursors and additional ROIs (set by the Set/Add calls) and the applied ones
+        // (taken over by ApplyROIs), in µs. Analyze gets the baseline and analysis ROIs as arguments.
+        long driftL, driftR, appliedDriftL, appliedDriftR;
         readonly List<long[]> extraRois = new List<long[]>();
         List<long[]> appliedExtraRois = new List<long[]>();
 
@@ -40,15 +41,14 @@ namespace Robo2Analyzer
         public void ResetToStandardROIs()
         {
             AnalysisROIs all = prop.AllROIs;
-            SetBaselineROI(all.BaselineROI.Left, all.BaselineROI.Right);
-            SetAnalysisROI(all.GetAnalysisROI().Left, all.GetAnalysisROI().Right);
             SetDriftCursors(all.DriftCursorLeft.Position, all.DriftCursorRight.Position);
             extraRois.Clear();
             ApplyROIs();
         }
 
-        public void SetBaselineROI(long left, long right) { baseL = left; baseR = right; }
-        public void SetAnalysisROI(long left, long right) { anaL = left; anaR = right; }
+        /// <summary>Nothing to keep: Analyze takes the baseline and analysis ROIs as arguments.</summary>
+        public void SetBaselineROI(long left, long right) { }
+        public void SetAnalysisROI(long left, long right) { }
         public void SetDriftCursors(long left, long right) { driftL = left; driftR = right; }
         public void SetDriftCursorLeft(long x) { driftL = x; }
         public void SetDriftCursorRight(long x) { driftR = x; }
@@ -61,8 +61,8 @@ namespace Robo2Analyzer
         /// <summary>Makes the ROIs set since the last call the ones in use.</summary>
         public void ApplyROIs()
         {
-            appliedBaseL = baseL; appliedBaseR = baseR; appliedAnaL = anaL; appliedAnaR = anaR;
-            appliedDriftL = driftL; appliedDriftR = driftR;
+            appliedDriftL = driftL;
+            appliedDriftR = driftR;
             appliedExtraRois = new List<long[]>(extraRois);
         }
 
@@ -182,19 +182,19 @@ namespace Robo2Analyzer
             Recording rec = recordings[recID];
             List<int> data = result.LeakSubtraction && rec.Leak != null ? rec.Leak : rec.Current;
 
-            int dl = ToSample(driftLeft.Position, sampleRate), dr = ToSample(driftRight.Position, sampleRate);
+            int dl = Conv.TimeToSamples(driftLeft.Position, sampleRate), dr = Conv.TimeToSamples(driftRight.Position, sampleRate);
             double yl = Mean(data, dl - DriftHalfWindow, dl + DriftHalfWindow, i => data[i]);
             double yr = Mean(data, dr - DriftHalfWindow, dr + DriftHalfWindow, i => data[i]);
             result.Drift = new DriftLine { Origin = dl, Slope = dr != dl ? (yr - yl) / (dr - dl) : 0 };
 
-            result.BaselineAverage = (int)Math.Round(Mean(data, ToSample(baselineRoi.Left, sampleRate), ToSample(baselineRoi.Right, sampleRate),
+            result.BaselineAverage = (int)Math.Round(Mean(data, Conv.TimeToSamples(baselineRoi.Left, sampleRate), Conv.TimeToSamples(baselineRoi.Right, sampleRate),
                 i => CorrectDataValue(false, 0, result.DriftCorrectionOn, result.Drift, data[i], i)));
 
             result.Rois.Clear();
-            result.Rois[AnalyzerResult.STD_ANALYSIS_ROI] = AnalyzeRoi(data, ToSample(analysisRoi.Left, sampleRate), ToSample(analysisRoi.Right, sampleRate), sampleRate, result);
+            result.Rois[AnalyzerResult.STD_ANALYSIS_ROI] = AnalyzeRoi(data, Conv.TimeToSamples(analysisRoi.Left, sampleRate), Conv.TimeToSamples(analysisRoi.Right, sampleRate), sampleRate, result);
             for (int k = 0; k < appliedExtraRois.Count; k++)
             {
-                result.Rois[AnalyzerResult.STD_ANALYSIS_ROI + 1 + k] = AnalyzeRoi(data, ToSample(appliedExtraRois[k][0], sampleRate), ToSample(appliedExtraRois[k][1], sampleRate), sampleRate, result);
+                result.Rois[AnalyzerResult.STD_ANALYSIS_ROI + 1 + k] = AnalyzeRoi(data, Conv.TimeToSamples(appliedExtraRois[k][0], sampleRate), Conv.TimeToSamples(appliedExtraRois[k][1], sampleRate), sampleRate, result);
             }
         }
 
@@ -242,12 +242,6 @@ namespace Robo2Analyzer
                 sum += f(i);
             }
             return left <= right ? sum / (right - left + 1) : 0;
-        }
-
-        /// <summary>µs to the nearest sample index (the inverse of Conv.SamplesToTime).</summary>
-        static int ToSample(long microSec, int sampleRate)
-        {
-            return (int)Math.Round(microSec * (double)sampleRate / 1000000);
         }
 
         #endregion
