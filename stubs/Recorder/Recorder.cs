@@ -213,14 +213,14 @@ namespace Recorder
                             true, false, leakStim, leak ? r.FirstLeak : 0, leak ? LeakSweeps : 0, HoldingVoltage,
                             (int)(leak ? enLeakType.PN : enLeakType.none), r.IVIndex >= 0, r.IVIndex >= 0 ? r.Well + 1 : -1, r.IVIndex,
                             r.IVIndex >= 0 ? "IV -100 to 20 mV" : "", r.Voltage, r.Start);
-                        double baseAvg = r.I.Skip(r.BaseL).Take(r.BaseR - r.BaseL).Average();
+                        int baseAvg = (int)Math.Round(r.I.Skip(r.BaseL).Take(r.BaseR - r.BaseL).Average());
                         Insert(c, "CorrectionROIs", "PlateID, WellID, RecordingID, BaselineCursorLeft, BaselineCursorRight, " +
                             "DriftCorrectionCursorLeft, DriftCorrectionCursorRight, BaselineCorrectionOn, DriftCorrectionOn, BaselineAverage",
-                            plateID, r.Well, r.ID, r.BaseL, r.BaseR, r.DriftL, r.DriftR, true, false, (int)Math.Round(baseAvg));
+                            plateID, r.Well, r.ID, r.BaseL, r.BaseR, r.DriftL, r.DriftR, true, false, baseAvg);
                         // Baseline correction is on, so the stored results are those of the baseline-corrected trace.
                         for (int roi = 0; roi < r.Rois.Count; roi++) {
                             var (l, rt) = r.Rois[roi];
-                            int[] s = r.I.Skip(l).Take(rt - l).Select(x => x - (int)Math.Round(baseAvg)).ToArray();
+                            int[] s = r.I.Skip(l).Take(rt - l).Select(x => x - baseAvg).ToArray();
                             int min = s.Min(), max = s.Max();
                             Insert(c, "AnalysisROIs", "PlateID, WellID, RecordingID, RoiIndex, Minimum, PosMinimum, Maximum, PosMaximum, " +
                                 "Average, Area, AnalysisCursorLeft, AnalysisCursorRight",
