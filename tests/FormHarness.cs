@@ -10,8 +10,9 @@ namespace Roboocyte2Plus.Tests
 {
     /// <summary>
     /// Runs the main form as the program does, in the HOME that tests/run.sh points at a temporary folder:
-    /// clears the user's settings, writes a sample plate through the Recorder stand-in, closes the message boxes
-    /// the form shows and keeps their texts, and reaches the form's own members by name.
+    /// clears that folder's settings (only a home marked as the tests' own), writes a sample plate through the
+    /// Recorder stand-in, closes the message boxes the form shows and keeps their texts, and reaches the form's
+    /// own members by name.
     /// </summary>
     public sealed class FormHarness : IDisposable
     {
@@ -25,6 +26,9 @@ namespace Roboocyte2Plus.Tests
         public FormHarness(bool withPlate = true)
         {
             string home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            if (!File.Exists(Path.Combine(home, ".tests-home"))) {
+                throw new InvalidOperationException("HOME is not a home folder made for the tests; run them with tests/run.sh");
+            }
             foreach (string dir in new[] { ".config", ".mono" }) {
                 if (Directory.Exists(Path.Combine(home, dir))) Directory.Delete(Path.Combine(home, dir), true);
             }

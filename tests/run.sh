@@ -6,8 +6,10 @@ cd "$(dirname "$0")/.."
 dotnet build Roboocyte2Plus.sln -nologo -v q || exit 1
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 log=$(mktemp)
-# The tests start the program with its settings in an empty home folder of their own.
+# The tests start the program with its settings in an empty home folder of their own; the mark
+# file tells FormHarness that it may clear that folder's settings.
 export HOME=$(mktemp -d)
+touch "$HOME/.tests-home"
 xvfb-run -a mono "$runner" tests/bin/Debug/net48/Roboocyte2Plus.Tests.dll -noshadow -parallel none "$@" 2>&1 | tee "$log"
 rc=$?
 total=$(grep -E "^=== TEST EXECUTION SUMMARY" -A 5 "$log" | grep -oE "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" | tail -1)
