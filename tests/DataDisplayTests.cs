@@ -10,17 +10,13 @@ using R2PlusResultProperties;
 using Robo2DataDisplay;
 using Robo2PlusGUI;
 using Xunit;
+using static Roboocyte2Plus.Tests.FormHarness;
 
 namespace Roboocyte2Plus.Tests
 {
     /// <summary>The plot panels of Robo2DataDisplay, through part 2's IV and dose-response plots and the main form.</summary>
     public class DataDisplayTests
     {
-        static Plot PlotOf(Control panel)
-        {
-            return panel.Controls.OfType<Plot>().Single();
-        }
-
         static List<Tuple<double, double>> Points(params double[] xy)
         {
             return Enumerable.Range(0, xy.Length / 2).Select(i => Tuple.Create(xy[2 * i], xy[2 * i + 1])).ToList();

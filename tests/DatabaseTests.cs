@@ -2,10 +2,10 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using Mono.Data.Sqlite;
 using Robo2DB;
 using Robo2DB.Roboocyte2DataSetTableAdapters;
 using Xunit;
+using static Roboocyte2Plus.Tests.FormHarness;
 
 namespace Roboocyte2Plus.Tests
 {
@@ -39,18 +39,6 @@ namespace Roboocyte2Plus.Tests
             return man;
         }
 
-        void Sql(string sql, params object[] values)
-        {
-            using (var c = new SqliteConnection("Data Source=" + file))
-            using (var cmd = new SqliteCommand(sql, c))
-            {
-                c.Open();
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
-            }
-        }
-
         [Fact]
         public void EmptyFileGetsLayoutAndReopens()
         {
@@ -72,12 +60,12 @@ namespace Roboocyte2Plus.Tests
         {
             Open();
             string guid = Guid.NewGuid().ToString();
-            Sql("INSERT INTO Plates (PlateID, PlateGUID, PlateFile) VALUES ('P1', @p0, 'P1.rpf')", guid);
-            Sql("INSERT INTO PlateRecordings (PlateID, PlateGUID, RecordingID, WellID, Enabled, TimestampStart, RelevantVoltage) VALUES ('P1', @p0, 7, 3, @p1, @p2, @p3)",
+            Db(file, "INSERT INTO Plates (PlateID, PlateGUID, PlateFile) VALUES ('P1', @p0, 'P1.rpf')", guid);
+            Db(file, "INSERT INTO PlateRecordings (PlateID, PlateGUID, RecordingID, WellID, Enabled, TimestampStart, RelevantVoltage) VALUES ('P1', @p0, 7, 3, @p1, @p2, @p3)",
                 guid, true, new DateTime(2020, 5, 6, 7, 8, 9), int.MinValue);
-            Sql("INSERT INTO CorrectionROIs (PlateID, WellID, RecordingID, BaselineCorrectionOn, BaselineAverage) VALUES ('P1', 3, 7, 0, -12345)");
-            Sql("INSERT INTO AnalysisROIs (PlateID, WellID, RecordingID, RoiIndex, Area) VALUES ('P1', 3, 7, 0, 1.5)");
-            Sql("INSERT INTO ROICompounds (PlateID, RecordingID, RoiIndex, Conc1) VALUES ('P1', 7, 0, @p0)", 0.1m);
+            Db(file, "INSERT INTO CorrectionROIs (PlateID, WellID, RecordingID, BaselineCorrectionOn, BaselineAverage) VALUES ('P1', 3, 7, 0, -12345)");
+            Db(file, "INSERT INTO AnalysisROIs (PlateID, WellID, RecordingID, RoiIndex, Area) VALUES ('P1', 3, 7, 0, 1.5)");
+            Db(file, "INSERT INTO ROICompounds (PlateID, RecordingID, RoiIndex, Conc1) VALUES ('P1', 7, 0, @p0)", 0.1m);
             Robo2DBManager man = Open();
 
             Assert.True(man.PlateInDatabase(guid, out string plateID));
@@ -104,9 +92,9 @@ namespace Roboocyte2Plus.Tests
             Open();
             foreach (int rec in new[] { 1, 2 })
             {
-                Sql("INSERT INTO PlateRecordings (PlateID, RecordingID, WellID, Enabled) VALUES ('P1', @p0, 0, 1)", rec);
-                Sql("INSERT INTO CorrectionROIs (PlateID, WellID, RecordingID, BaselineCursorLeft) VALUES ('P1', 0, @p0, 10)", rec);
-                Sql("INSERT INTO AnalysisROIs (PlateID, WellID, RecordingID, RoiIndex, Area) VALUES ('P1', 0, @p0, 0, 1.0)", rec);
+                Db(file, "INSERT INTO PlateRecordings (PlateID, RecordingID, WellID, Enabled) VALUES ('P1', @p0, 0, 1)", rec);
+                Db(file, "INSERT INTO CorrectionROIs (PlateID, WellID, RecordingID, BaselineCursorLeft) VALUES ('P1', 0, @p0, 10)", rec);
+                Db(file, "INSERT INTO AnalysisROIs (PlateID, WellID, RecordingID, RoiIndex, Area) VALUES ('P1', 0, @p0, 0, 1.0)", rec);
             }
             Open();
             Func<DataTable, DataRow> second = t => t.AsEnumerable().Single(r => r.Field<int>("RecordingID") == 2);

@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Iocomp.Instrumentation.Plotting;
+using LidorSystems.IntegralUI.Lists;
+using Mono.Data.Sqlite;
 using RoboTools;
 
 namespace Roboocyte2Plus.Tests
@@ -45,6 +48,9 @@ namespace Roboocyte2Plus.Tests
 
         public string PlateFile { get; private set; }
 
+        /// <summary>The database file the sample plate is recorded in.</summary>
+        public string Database { get { return Path.Combine(Folder, "Roboocyte2.accdb"); } }
+
         /// <summary>Creates and shows the main form; its Load runs here.</summary>
         public MainForm Start()
         {
@@ -53,6 +59,80 @@ namespace Roboocyte2Plus.Tests
             Application.DoEvents();
             return Form;
         }
+
+        /// <summary>Starts the form and opens the sample plate.</summary>
+        public FormHarness StartWithPlate()
+        {
+            Start();
+            Call("LoadPlate", PlateFile);
+            return this;
+        }
+
+        /// <summary>Selects the node of the plate tree at the path below the plate node; the lists fill.</summary>
+        public void SelectTree(params int[] path)
+        {
+            TreeView tv = Get<TreeView>("tvPlate");
+            TreeNode n = tv.Nodes[0];
+            foreach (int i in path) n = n.Nodes[i];
+            tv.SelectedNode = n;
+            Application.DoEvents();
+        }
+
+        /// <summary>Selects the rows picked, with the rows below them, in the results list as a click does and lets the form handle it.</summary>
+        public void Select(Func<TreeListViewNode, bool> pick)
+        {
+            var tlv = Get<TreeListView>("tlvResults");
+            FieldInfo busy = typeof(MainForm).GetField("inSelection", BindingFlags.Instance | BindingFlags.NonPublic);
+            busy.SetValue(Form, true);
+            Select(tlv.Nodes, false, pick);
+            busy.SetValue(Form, false);
+            Call("HandleTlvAfterSelect", tlv);
+        }
+
+        static void Select(IEnumerable<TreeListViewNode> nodes, bool above, Func<TreeListViewNode, bool> pick)
+        {
+            foreach (TreeListViewNode n in nodes) {
+                n.Selected = above || pick(n);
+                Select(n.Nodes, n.Selected, pick);
+            }
+        }
+
+        /// <summary>The first row of a list with the recording ID in its second column.</summary>
+        public TreeListViewNode Row(string list, int id)
+        {
+            return All(Get<TreeListView>(list).Nodes).First(n => n.SubItems.Count > 1 && n.SubItems[1].Text == id.ToString());
+        }
+
+        /// <summary>The nodes and all nodes below them, each before its children.</summary>
+        public static IEnumerable<TreeListViewNode> All(IEnumerable<TreeListViewNode> nodes)
+        {
+            return nodes.SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+        }
+
+        /// <summary>Runs one SQL statement on a database file, the values as parameters @p0, @p1, …, and returns the first value.</summary>
+        public static object Db(string file, string sql, params object[] values)
+        {
+            using (var c = new SqliteConnection("Data Source=" + file))
+            using (var cmd = new SqliteCommand(sql, c)) {
+                c.Open();
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>A field or property of o, also a private one of a base class.</summary>
+        public static object Member(object o, string name)
+        {
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly;
+            for (Type t = o.GetType(); ; t = t.BaseType) {
+                FieldInfo f = t.GetField(name, any);
+                PropertyInfo p = t.GetProperty(name, any);
+                if (f != null || p != null) return f != null ? f.GetValue(o) : p.GetValue(o);
+            }
+        }
+
+        /// <summary>The plot of a Robo2DataDisplay panel.</summary>
+        public static Plot PlotOf(object panel) { return (Plot)Member(panel, "plot"); }
 
         private void CloseDialogs()
         {
@@ -83,12 +163,7 @@ namespace Roboocyte2Plus.Tests
             }
         }
 
-        public T Get<T>(string member)
-        {
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-            FieldInfo f = typeof(MainForm).GetField(member, all);
-            return (T)(f != null ? f.GetValue(Form) : typeof(MainForm).GetProperty(member, all).GetValue(Form));
-        }
+        public T Get<T>(string member) { return (T)Member(Form, member); }
 
         public void Dispose()
         {

@@ -1,12 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using LidorSystems.IntegralUI.Lists;
-using Mono.Data.Sqlite;
 using RoboTools;
 using Xunit;
+using static Roboocyte2Plus.Tests.FormHarness;
 
 namespace Roboocyte2Plus.Tests
 {
@@ -24,47 +23,9 @@ namespace Roboocyte2Plus.Tests
             };
         }
 
-        static IEnumerable<TreeListViewNode> All(IEnumerable<TreeListViewNode> nodes)
-        {
-            return nodes.SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
-        }
-
         static TreeListView List(FormHarness h, string name) { return h.Get<TreeListView>(name); }
 
-        /// <summary>The node of a recording (the first with its ID in the second column).</summary>
-        static TreeListViewNode Rec(FormHarness h, string list, int id)
-        {
-            return All(List(h, list).Nodes).First(n => n.SubItems.Count > 1 && n.SubItems[1].Text == id.ToString());
-        }
-
         static string Cells(TreeListViewNode n) { return string.Join("|", n.SubItems.Select(s => s.Text)); }
-
-        /// <summary>Selects the node of the plate tree at the path below the plate node; the lists fill.</summary>
-        static void SelectTree(FormHarness h, params int[] path)
-        {
-            TreeView tv = h.Get<TreeView>("tvPlate");
-            TreeNode n = tv.Nodes[0];
-            foreach (int i in path) n = n.Nodes[i];
-            tv.SelectedNode = n;
-            Application.DoEvents();
-        }
-
-        static object Db(string file, string sql)
-        {
-            using (var c = new SqliteConnection("Data Source=" + file))
-            using (var cmd = new SqliteCommand(sql, c)) {
-                c.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        static FormHarness StartWithPlate()
-        {
-            var h = new FormHarness();
-            h.Start();
-            h.Call("LoadPlate", h.PlateFile);
-            return h;
-        }
 
         [Fact]
         public void SelectDatabaseRefusesReadOnlyFilesOpensAnotherAndReportsAForeignFile()
@@ -85,7 +46,7 @@ namespace Roboocyte2Plus.Tests
                 h.Call("menuSelectDatabase_Click", null, EventArgs.Empty);
                 Assert.StartsWith("Database update failed: ", h.Messages.Last());
                 Assert.EndsWith("\nClosing Program", h.Messages.Last());
-                Assert.Equal(Path.Combine(h.Folder, "Roboocyte2.accdb"), Robo2DB.Robo2DBManager.CurrentDatabase);
+                Assert.Equal(h.Database, Robo2DB.Robo2DBManager.CurrentDatabase);
 
                 h.AnswerDialog = Choose(db);
                 h.Call("menuSelectDatabase_Click", null, EventArgs.Empty);
@@ -121,8 +82,8 @@ namespace Roboocyte2Plus.Tests
         [Fact]
         public void EachBadPlateGivesItsMessageAndLeavesTheOpenPlate()
         {
-            using (var h = StartWithPlate()) {
-                SelectTree(h, 0, 0);
+            using (var h = new FormHarness().StartWithPlate()) {
+                h.SelectTree(0, 0);
                 string dir = Path.Combine(h.Folder, "bad"), text = File.ReadAllText(h.PlateFile);
                 Directory.CreateDirectory(dir);
                 string noRaw = Path.Combine(dir, "NoRaw.rpf"), newGuid = Path.Combine(h.Folder, "NewGuid.rpf"), otherID = Path.Combine(h.Folder, "OtherID.rpf");
@@ -131,7 +92,7 @@ namespace Roboocyte2Plus.Tests
                 File.WriteAllText(newGuid, System.Text.RegularExpressions.Regex.Replace(text, "GUID=.*", "GUID=" + Guid.NewGuid()));
                 foreach (string f in new[] { newGuid, otherID }) File.Copy(Path.ChangeExtension(h.PlateFile, "xrd"), Path.ChangeExtension(f, "xrd"));
                 string plateIni = new ConfigFileHelper("Roboocyte2.ini", h.Form.ProductName).GetIniFileName("Plate.ini");
-                string db = Path.Combine(h.Folder, "Roboocyte2.accdb");
+                string db = h.Database;
 
                 File.Move(plateIni, plateIni + ".away");
                 h.Call("LoadPlate", h.PlateFile);
@@ -176,7 +137,7 @@ namespace Roboocyte2Plus.Tests
         [Fact]
         public void ARecentPlateReopensAfterARestartAndAGoneOneIsDropped()
         {
-            using (var h = StartWithPlate()) {
+            using (var h = new FormHarness().StartWithPlate()) {
                 h.Form.Close();
                 h.Start();
                 Func<ToolStripItem> recent = () => h.Get<ToolStripMenuItem>("menuFile").DropDownItems.Cast<ToolStripItem>()
@@ -194,8 +155,8 @@ namespace Roboocyte2Plus.Tests
         [Fact]
         public void ClosePlateClearsTheTreeListsAndTitle()
         {
-            using (var h = StartWithPlate()) {
-                SelectTree(h);
+            using (var h = new FormHarness().StartWithPlate()) {
+                h.SelectTree();
                 h.Get<ToolStripMenuItem>("menuFileClosePlate").PerformClick();
                 Assert.Empty(h.Get<TreeView>("tvPlate").Nodes);
                 Assert.All(ListNames, n => Assert.Empty(List(h, n).Nodes));
@@ -211,35 +172,35 @@ namespace Roboocyte2Plus.Tests
         [Fact]
         public void APlateRowOrWellFillsTheFiveListsWithTheDatabaseValuesInTheChosenUnit()
         {
-            using (var h = StartWithPlate()) {
-                SelectTree(h);
+            using (var h = new FormHarness().StartWithPlate()) {
+                h.SelectTree();
                 Assert.Equal(16, List(h, "tlvResults").Nodes.Count);
-                SelectTree(h, 1);
+                h.SelectTree(1);
                 Assert.All(All(List(h, "tlvInfo").Nodes), n => Assert.StartsWith("B", n.Content.ToString()));
-                SelectTree(h, 0, 0);
+                h.SelectTree(0, 0);
                 Assert.All(ListNames, n => Assert.Equal(new[] { "A1 (6)", "A1 (7) IV -100 to 20 mV", "A1 (4)", "A1" },
                     List(h, n).Nodes.Select(x => x.Content.ToString())));
                 // Recording 1 of A1: ROI 0 and 1 of the analysis, 500 Hz, 0.1 uM acetylcholine, one injected sample.
-                Assert.Equal("A1|1|1|0|-1|6946|0|2010|-1|-6.7658|2000|8000", Cells(Rec(h, "tlvResults", 1)));
-                Assert.Equal("1", Rec(h, "tlvResults", 1).Nodes.Single().SubItems[3].Text);
-                Assert.StartsWith("A1|1|500|1900|", Cells(Rec(h, "tlvSettings", 1)));
-                Assert.Equal("A1|1|03/14/2024 09:00:00|500|-60|Std||VoltageClamp", Cells(Rec(h, "tlvInfo", 1)));
-                Assert.StartsWith("A1|1|0|2|Rack1|1|1|ND96|Acetylcholine|0.1|uM|", Cells(Rec(h, "tlvLiquids", 1)));
-                Assert.StartsWith("A1|1|recorder|alpha7 nAChR 1|50.6|03/11/2024 09:00:00|", Cells(Rec(h, "tlvInjectionInfos", 1)));
+                Assert.Equal("A1|1|1|0|-1|6946|0|2010|-1|-6.7658|2000|8000", Cells(h.Row("tlvResults", 1)));
+                Assert.Equal("1", h.Row("tlvResults", 1).Nodes.Single().SubItems[3].Text);
+                Assert.StartsWith("A1|1|500|1900|", Cells(h.Row("tlvSettings", 1)));
+                Assert.Equal("A1|1|03/14/2024 09:00:00|500|-60|Std||VoltageClamp", Cells(h.Row("tlvInfo", 1)));
+                Assert.StartsWith("A1|1|0|2|Rack1|1|1|ND96|Acetylcholine|0.1|uM|", Cells(h.Row("tlvLiquids", 1)));
+                Assert.StartsWith("A1|1|recorder|alpha7 nAChR 1|50.6|03/11/2024 09:00:00|", Cells(h.Row("tlvInjectionInfos", 1)));
 
                 h.Get<ComboBox>("comboBoxTimeUnit").SelectedItem = "s";
-                Assert.Equal("A1|1|1|0|-1|6.946|0|2.010|-1|-6.7658|2.000|8.000", Cells(Rec(h, "tlvResults", 1)));
+                Assert.Equal("A1|1|1|0|-1|6.946|0|2.010|-1|-6.7658|2.000|8.000", Cells(h.Row("tlvResults", 1)));
             }
         }
 
         [Fact]
         public void ARecordingSelectedInOneListIsSelectedInTheOtherFour()
         {
-            using (var h = StartWithPlate()) {
+            using (var h = new FormHarness().StartWithPlate()) {
                 // A dose-response recording (below a series header) and an IV step (below an IV curve header).
                 foreach (var (from, well, id) in new[] { ("tlvResults", 0, 2), ("tlvInjectionInfos", 1, 26) }) {
-                    SelectTree(h, 0, well);
-                    Rec(h, from, id).Selected = true;
+                    h.SelectTree(0, well);
+                    h.Row(from, id).Selected = true;
                     Application.DoEvents();
                     Assert.All(ListNames, n => Assert.Equal(new[] { id.ToString() },
                         All(List(h, n).Nodes).Where(x => x.Selected).Select(x => x.SubItems[1].Text).Distinct()));
@@ -250,8 +211,8 @@ namespace Roboocyte2Plus.Tests
         [Fact]
         public void SelectAllAndExpandAllActOnAllFiveListsAndToggle()
         {
-            using (var h = StartWithPlate()) {
-                SelectTree(h, 0);
+            using (var h = new FormHarness().StartWithPlate()) {
+                h.SelectTree(0);
                 var expanded = typeof(TreeListViewNode).GetField("expanded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                 foreach (bool on in new[] { true, false }) {
                     h.Get<ToolStripButton>("toolStripButtonSelectAll").PerformClick();
@@ -268,18 +229,18 @@ namespace Roboocyte2Plus.Tests
         [Fact]
         public void UncheckingARecordingDisablesItInTheDatabaseAndTheOtherLists()
         {
-            using (var h = StartWithPlate()) {
-                string db = Path.Combine(h.Folder, "Roboocyte2.accdb");
+            using (var h = new FormHarness().StartWithPlate()) {
+                string db = h.Database;
                 const string enabled = "SELECT Enabled FROM PlateRecordings WHERE WellID = 0 AND RecordingID = 3";
-                SelectTree(h, 0, 0);
-                Rec(h, "tlvInfo", 3).Checked = false;
+                h.SelectTree(0, 0);
+                h.Row("tlvInfo", 3).Checked = false;
                 Application.DoEvents();
-                Assert.All(ListNames, n => Assert.False(Rec(h, n, 3).Checked));
+                Assert.All(ListNames, n => Assert.False(h.Row(n, 3).Checked));
                 Assert.False((bool)Db(db, enabled));
                 // While updates are suspended only the loaded data changes, until the window closes.
                 h.Form.GetType().GetField("isDBUpdateSuspended", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(h.Form, true);
-                Rec(h, "tlvLiquids", 3).Checked = true;
-                Assert.All(ListNames, n => Assert.True(Rec(h, n, 3).Checked));
+                h.Row("tlvLiquids", 3).Checked = true;
+                Assert.All(ListNames, n => Assert.True(h.Row(n, 3).Checked));
                 Assert.False((bool)Db(db, enabled));
                 h.Form.Close();
                 Assert.True((bool)Db(db, enabled));

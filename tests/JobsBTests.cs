@@ -2,16 +2,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Iocomp.Instrumentation.Plotting;
-using LidorSystems.IntegralUI.Lists;
-using Mono.Data.Sqlite;
 using PropRobo2Analyzer;
 using Robo2DataDisplay;
 using Xunit;
+using static Roboocyte2Plus.Tests.FormHarness;
 
 namespace Roboocyte2Plus.Tests
 {
@@ -22,61 +20,25 @@ namespace Roboocyte2Plus.Tests
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         const int Baseline = AnalysisROIs.BASELINE_ROI_DISPLAY_ID, Analysis = AnalysisROIs.ANALYSIS_ROI_DISPLAY_ID;
 
-        static object Member(object o, string name)
-        {
-            FieldInfo f = o.GetType().GetField(name, Any);
-            return f != null ? f.GetValue(o) : o.GetType().GetProperty(name, Any).GetValue(o);
-        }
-
-        static IEnumerable<TreeListViewNode> All(IEnumerable<TreeListViewNode> nodes)
-        {
-            return nodes.SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
-        }
-
-        /// <summary>The row of a recording in a list (ROI 0 in the results list).</summary>
-        static TreeListViewNode Row(FormHarness h, string list, int id)
-        {
-            return All(h.Get<TreeListView>(list).Nodes).First(n => n.SubItems.Count > 1 && n.SubItems[1].Text == id.ToString());
-        }
-
-        /// <summary>Selects the recordings' rows in the results list as a click does and lets the form handle it.</summary>
+        /// <summary>Selects the recordings' rows in the results list.</summary>
         static void Select(FormHarness h, params int[] ids)
         {
-            TreeListView tlv = h.Get<TreeListView>("tlvResults");
-            FieldInfo busy = typeof(MainForm).GetField("inSelection", Any);
-            busy.SetValue(h.Form, true);
-            foreach (TreeListViewNode n in All(tlv.Nodes)) {
-                n.Selected = n.SubItems.Count > 1 && ids.Contains(int.TryParse(n.SubItems[1].Text, out int id) ? id : -1);
-            }
-            busy.SetValue(h.Form, false);
-            h.Call("HandleTlvAfterSelect", tlv);
+            h.Select(n => n.SubItems.Count > 1 && ids.Select(i => i.ToString()).Contains(n.SubItems[1].Text));
         }
 
         /// <summary>Opens the plate, shows well A1 in the lists and selects the recordings.</summary>
         static FormHarness Open(params int[] ids)
         {
-            var h = new FormHarness();
-            h.Start();
-            h.Call("LoadPlate", h.PlateFile);
-            TreeView tv = h.Get<TreeView>("tvPlate");
-            tv.SelectedNode = tv.Nodes[0].Nodes[0].Nodes[0];
-            Application.DoEvents();
+            var h = new FormHarness().StartWithPlate();
+            h.SelectTree(0, 0);
             Select(h, ids);
             return h;
         }
 
-        static object Db(FormHarness h, string sql)
-        {
-            using (var c = new SqliteConnection("Data Source=" + Path.Combine(h.Folder, "Roboocyte2.accdb")))
-            using (var cmd = new SqliteCommand(sql, c)) {
-                c.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
-
+        /// <summary>A column of a recording's row in a table (ROI 0 in AnalysisROIs) as stored in the file.</summary>
         static long Stored(FormHarness h, string table, string column, int rec)
         {
-            return Convert.ToInt64(Db(h, "SELECT " + column + " FROM " + table + " WHERE RecordingID = " + rec + (table == "AnalysisROIs" ? " AND RoiIndex = 0" : "")));
+            return Convert.ToInt64(Db(h.Database, "SELECT " + column + " FROM " + table + " WHERE RecordingID = @p0" + (table == "AnalysisROIs" ? " AND RoiIndex = 0" : ""), rec));
         }
 
         static AnalyzerResult Result(FormHarness h, int index)
@@ -85,8 +47,6 @@ namespace Roboocyte2Plus.Tests
         }
 
         static PanelIOCModeRecordingAnnotation Display(FormHarness h) { return h.Get<PanelIOCModeRecordingAnnotation>("displayRecording"); }
-
-        static Plot PlotOf(Control panel) { return panel.Controls.OfType<Plot>().Single(); }
 
         /// <summary>An ROI cursor of the recording plot: left, right (µs), visible.</summary>
         static object[] Roi(FormHarness h, int id)
@@ -131,7 +91,7 @@ namespace Roboocyte2Plus.Tests
                 // Valve 2 at 2 s and valve 1 at 7 s, numbered from 1 on the plot.
                 Assert.Equal(new[] { "2000 V3", "7000 V2" }, ((List<KeyValuePair<double, string>>)Member(d, "chAnnotations")).Select(a => a.Key + " " + a.Value));
                 // The list shows the stored results; the analysis subtracts the baseline (the rows say so).
-                Assert.Equal(new[] { "-38", "6808", "2000", "8000" }, new[] { 4, 5, 10, 11 }.Select(i => Row(h, "tlvResults", 6).SubItems[i].Text));
+                Assert.Equal(new[] { "-38", "6808", "2000", "8000" }, new[] { 4, 5, 10, 11 }.Select(i => h.Row("tlvResults", 6).SubItems[i].Text));
                 Assert.InRange(Result(h, 0).GetMaximum(0), -5000, 5000);
 
                 Select(h, 1, 6);
@@ -165,7 +125,7 @@ namespace Roboocyte2Plus.Tests
                 // The analysis ROI ends near 10 s (5000 samples); results are of the baseline-subtracted trace.
                 Assert.InRange(Stored(h, "AnalysisROIs", "AnalysisCursorRight", 6), 4980, 5020);
                 Assert.InRange(Stored(h, "AnalysisROIs", "Maximum", 6), -5000, 5000);
-                Assert.InRange(double.Parse(Row(h, "tlvResults", 6).SubItems[11].Text), 9960, 10040);
+                Assert.InRange(double.Parse(h.Row("tlvResults", 6).SubItems[11].Text), 9960, 10040);
                 Assert.Equal(Result(h, 0).GetMinimum(0), Stored(h, "AnalysisROIs", "Minimum", 6));
 
                 Drag(h, 1900, 3000);
@@ -196,7 +156,7 @@ namespace Roboocyte2Plus.Tests
                 Assert.Equal(new long[] { 300, 900, 1000, 5500, 1500, 4500 }, new[] { "BaselineCursorLeft", "BaselineCursorRight", "DriftCorrectionCursorLeft",
                     "DriftCorrectionCursorRight", "AnalysisCursorLeft", "AnalysisCursorRight" }.Select((c, i) => Stored(h, i < 4 ? "CorrectionROIs" : "AnalysisROIs", c, 6)));
                 Assert.Equal(new object[] { 3000000.0, 9000000.0, true }, Roi(h, Analysis));
-                Assert.Equal(new[] { "3000", "9000" }, new[] { 10, 11 }.Select(i => Row(h, "tlvResults", 6).SubItems[i].Text));
+                Assert.Equal(new[] { "3000", "9000" }, new[] { 10, 11 }.Select(i => h.Row("tlvResults", 6).SubItems[i].Text));
                 Assert.Equal(Result(h, 0).GetAverage(0), Stored(h, "AnalysisROIs", "Average", 6));
                 Assert.Equal(Result(h, 0).BaselineAverage, Stored(h, "CorrectionROIs", "BaselineAverage", 6));
             }
@@ -228,13 +188,13 @@ namespace Roboocyte2Plus.Tests
 
                 baseline.Checked = false;
                 drift.Checked = true;
-                Assert.Equal(0L, Db(h, "SELECT SUM(BaselineCorrectionOn) FROM CorrectionROIs WHERE RecordingID <= 6"));
-                Assert.Equal(6L, Db(h, "SELECT SUM(DriftCorrectionOn) FROM CorrectionROIs WHERE RecordingID <= 6"));
+                Assert.Equal(0L, Db(h.Database, "SELECT SUM(BaselineCorrectionOn) FROM CorrectionROIs WHERE RecordingID <= 6"));
+                Assert.Equal(6L, Db(h.Database, "SELECT SUM(DriftCorrectionOn) FROM CorrectionROIs WHERE RecordingID <= 6"));
                 Assert.True(PlotOf(Display(h)).Channels[5].YMax < traceMax - 0.5);
                 Assert.Equal(Result(h, 5).GetMaximum(0), Stored(h, "AnalysisROIs", "Maximum", 6));
 
                 // A check box in the Settings list (a click there also selects its row); the global one shows a mixed selection.
-                Row(h, "tlvSettings", 6).SubItems[4].Value = CheckState.Checked;
+                h.Row("tlvSettings", 6).SubItems[4].Value = CheckState.Checked;
                 Assert.Equal(CheckState.Checked, baseline.CheckState);
                 Select(h, 1, 2, 3, 4, 5, 6);
                 Assert.Equal(CheckState.Indeterminate, baseline.CheckState);
@@ -273,8 +233,8 @@ namespace Roboocyte2Plus.Tests
                 Plot plot = PlotOf(Display(h));
                 Assert.Equal("s", plot.XAxes[0].TitleText);
                 Assert.Equal(11.998, plot.Channels.Single().XMax, 6);
-                Assert.Equal(new[] { "0.500", "11.800" }, new[] { 2, 6 }.Select(i => Row(h, "tlvSettings", 6).SubItems[i].Text));
-                Assert.Equal("6.808", Row(h, "tlvResults", 6).SubItems[5].Text);
+                Assert.Equal(new[] { "0.500", "11.800" }, new[] { 2, 6 }.Select(i => h.Row("tlvSettings", 6).SubItems[i].Text));
+                Assert.Equal("6.808", h.Row("tlvResults", 6).SubItems[5].Text);
                 Assert.Equal(new[] { 2.0, 7.0 }, ((List<KeyValuePair<double, string>>)Member(Display(h), "chAnnotations")).Select(a => a.Key));
                 string label = null;
                 h.AnswerDialog = f => { label = f.Controls["labelTimeUnitDriftRight"].Text; ((Button)f.Controls["buttonCancel"]).PerformClick(); };
@@ -283,7 +243,7 @@ namespace Roboocyte2Plus.Tests
 
                 unit.SelectedItem = "min";
                 Application.DoEvents();
-                Assert.Equal("0:11", Row(h, "tlvSettings", 6).SubItems[6].Text);
+                Assert.Equal("0:11", h.Row("tlvSettings", 6).SubItems[6].Text);
                 Assert.Equal(0.2, plot.Channels.Single().XMax, 3);
             }
         }

@@ -6,11 +6,10 @@ using System.Reflection;
 using System.Windows.Forms;
 using Iocomp.Classes;
 using Iocomp.Instrumentation.Plotting;
-using LidorSystems.IntegralUI.Lists;
-using Mono.Data.Sqlite;
 using R2PlusResultProperties;
 using Robo2PlusGUI;
 using Xunit;
+using static Roboocyte2Plus.Tests.FormHarness;
 
 namespace Roboocyte2Plus.Tests
 {
@@ -21,19 +20,9 @@ namespace Roboocyte2Plus.Tests
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-        /// <summary>A field or property of o, also a private one of a base class.</summary>
-        static object M(object o, string name)
-        {
-            for (Type t = o.GetType(); ; t = t.BaseType) {
-                FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-                PropertyInfo p = t.GetProperty(name, Any | BindingFlags.DeclaredOnly);
-                if (f != null || p != null) return f != null ? f.GetValue(o) : p.GetValue(o);
-            }
-        }
-
         static void Click(object owner, string item)
         {
-            object c = M(owner, item);
+            object c = Member(owner, item);
             if (c is ToolStripItem ti) ti.PerformClick(); else ((Button)c).PerformClick();
             Application.DoEvents();
         }
@@ -42,41 +31,15 @@ namespace Roboocyte2Plus.Tests
         static FormHarness Open(string sql = null)
         {
             var h = new FormHarness();
-            if (sql != null) {
-                using (var c = new SqliteConnection("Data Source=" + Path.Combine(h.Folder, "Roboocyte2.accdb")))
-                using (var cmd = new SqliteCommand(sql, c)) { c.Open(); cmd.ExecuteNonQuery(); }
-            }
-            h.Start();
-            h.Call("LoadPlate", h.PlateFile);
-            TreeView tv = h.Get<TreeView>("tvPlate");
-            tv.SelectedNode = tv.Nodes[0];
-            Application.DoEvents();
+            if (sql != null) Db(h.Database, sql);
+            h.StartWithPlate().SelectTree();
             return h;
         }
 
-        /// <summary>Selects the rows picked (with their rows below) in the results list as a click does.</summary>
-        static void Select(FormHarness h, Func<TreeListViewNode, bool> pick)
-        {
-            var tlv = h.Get<TreeListView>("tlvResults");
-            FieldInfo busy = typeof(MainForm).GetField("inSelection", Any);
-            busy.SetValue(h.Form, true);
-            foreach (TreeListViewNode n in tlv.Nodes) {
-                n.Selected = pick(n);
-                foreach (TreeListViewNode c in n.Nodes) {
-                    c.Selected = n.Selected || pick(c);
-                    foreach (TreeListViewNode r in c.Nodes) r.Selected = c.Selected;
-                }
-            }
-            busy.SetValue(h.Form, false);
-            h.Call("HandleTlvAfterSelect", tlv);
-        }
-
         /// <summary>Selects series or IV curves by their header's start, e.g. "A1 (6)" (6 dose-response recordings) or "A1 (7)" (7 IV steps).</summary>
-        static void Select(FormHarness h, params string[] headers) { Select(h, n => headers.Any(s => n.Content.ToString().StartsWith(s))); }
+        static void Select(FormHarness h, params string[] headers) { h.Select(n => headers.Any(s => n.Content.ToString().StartsWith(s))); }
 
-        static Plot PlotOf(object panel) { return (Plot)M(panel, "plot"); }
-
-        static List<double>[] Points(PlotChannelBase c) { return new[] { (List<double>)M(c, "X"), (List<double>)M(c, "Y") }; }
+        static List<double>[] Points(PlotChannelBase c) { return new[] { (List<double>)Member(c, "X"), (List<double>)Member(c, "Y") }; }
 
         static void ShowDoseResponse(FormHarness h) { h.Get<TabControl>("tabControlIVDoseResponsePlots").SelectedIndex = 1; }
 
@@ -181,14 +144,14 @@ namespace Roboocyte2Plus.Tests
                 Select(h, "A2 (6)");
                 DoseResponsePlot dr = h.Get<DoseResponsePlot>("displayDoseResponsePlot");
                 Click(dr, "buttonFitModelToData");
-                object dlg = M(dr, "fittingDialog");
-                Func<int, TextBox> box = i => (TextBox)M(dlg, "textBoxParameter" + i);
+                object dlg = Member(dr, "fittingDialog");
+                Func<int, TextBox> box = i => (TextBox)Member(dlg, "textBoxParameter" + i);
                 Func<int, double> par = i => double.Parse(box(i).Text);
                 Assert.InRange(par(3), 0.0001, 0.03);
                 Func<string[]> boxes = () => Enumerable.Range(1, 4).Select(i => box(i).Text).ToArray();
                 string[] initial = boxes();
 
-                ((CheckBox)M(dlg, "checkBoxVaryStartParameters")).Checked = true;
+                ((CheckBox)Member(dlg, "checkBoxVaryStartParameters")).Checked = true;
                 Click(dlg, "buttonFit");
                 Assert.Empty(h.Messages);
                 Assert.Equal(0.003, par(3), 4);
@@ -201,7 +164,7 @@ namespace Roboocyte2Plus.Tests
                 // The start values are shown on request; the switch button (hidden by the designer) shows them in the boxes and back.
                 Click(dlg, "buttonShowUsedStartParameters");
                 Assert.Equal(string.Format("Used fit parameters:\nLower Asymptote: {0} nA\nUpper Asymptote: {1} nA\nEC50/IC50: {2} mM\nSlope: {3}\n", initial), h.Messages.Last());
-                Button show = (Button)M(dlg, "buttonShowInitialParameters");
+                Button show = (Button)Member(dlg, "buttonShowInitialParameters");
                 Assert.Equal("Initial Parameters", show.Text);
                 Invoke(dlg, "OnButtonShowInitialOrFittedParametersClick", show);
                 Assert.Equal("Fitted Parameters", show.Text);
@@ -216,7 +179,7 @@ namespace Roboocyte2Plus.Tests
                 Assert.Equal(initial[2], box(3).Text);
 
                 // Four recordings of the series give too few points for four parameters.
-                Select(h, n => n.SubItems.Count > 1 && new[] { "19", "20", "21", "22" }.Contains(n.SubItems[1].Text));
+                h.Select(n => n.SubItems.Count > 1 && new[] { "19", "20", "21", "22" }.Contains(n.SubItems[1].Text));
                 Click(dlg, "buttonFit");
                 Assert.Equal("The model can't be fitted to the given data! There are only 4 data points for 4 parameters of the model!", h.Messages.Last());
             }
@@ -234,14 +197,14 @@ namespace Roboocyte2Plus.Tests
         {
             return f => {
                 ((DlgExportData)f).ExportFilePath = path;
-                var available = (ListBox)M(f, "listBoxAvailableColumns");
+                var available = (ListBox)Member(f, "listBoxAvailableColumns");
                 available.ClearSelected();
                 foreach (string c in columns) available.SetSelected(available.Items.IndexOf(c), true);
                 Click(f, "buttonSelectColumn");
-                ((CheckBox)M(f, "checkBoxExportTrace")).Checked = results;
-                ((CheckBox)M(f, "checkBoxExportVoltage")).Checked = results;
-                ((CheckBox)M(f, "checkBoxExportResults")).Checked = results;
-                ((RadioButton)M(f, "radioButtonDefinedColumnSeparator")).Checked = true;
+                ((CheckBox)Member(f, "checkBoxExportTrace")).Checked = results;
+                ((CheckBox)Member(f, "checkBoxExportVoltage")).Checked = results;
+                ((CheckBox)Member(f, "checkBoxExportResults")).Checked = results;
+                ((RadioButton)Member(f, "radioButtonDefinedColumnSeparator")).Checked = true;
                 Click(f, "buttonOK");
             };
         }
@@ -255,7 +218,7 @@ namespace Roboocyte2Plus.Tests
                 Select(h, "A1 (6)", "A1 (7)");
                 DoseResponsePlot dr = h.Get<DoseResponsePlot>("displayDoseResponsePlot");
                 Click(dr, "buttonFitModelToData");
-                Click(M(dr, "fittingDialog"), "buttonFit");
+                Click(Member(dr, "fittingDialog"), "buttonFit");
                 string dir = Path.Combine(h.Folder, "out"), pre = Path.Combine(dir, "run_");
                 Directory.CreateDirectory(dir);
                 h.AnswerDialog = Export(Path.Combine(dir, "run.txt"), true, "Well", "ID", "ROI", "Minimum", "Extremum");
@@ -323,16 +286,16 @@ namespace Roboocyte2Plus.Tests
                 Directory.CreateDirectory(own);
                 string[] shown = null;
                 h.AnswerDialog = f => {
-                    shown = new[] { "lblDBPathDisplay", "labelRoboocyte2PlatesDirectory", "labelRoboocyte2PlusPlatesDirectory" }.Select(n => ((Label)M(f, n)).Text).ToArray();
+                    shown = new[] { "lblDBPathDisplay", "labelRoboocyte2PlatesDirectory", "labelRoboocyte2PlusPlatesDirectory" }.Select(n => ((Label)Member(f, n)).Text).ToArray();
                     // The folder picked with the folder button becomes the own plate folder.
                     ((DlgSetDirectories)f).labelRoboocyte2PlusPlatesDirectory.Text = own;
                     AnswerNested(b => b.Controls.OfType<Button>().Single(x => x.Text == "OK").PerformClick());
                     Invoke(f, "pictureBoxOpenFolderR2PlusPlates_Click");
-                    ((RadioButton)M(f, "rbUserDefinedDirectory")).Checked = true;
+                    ((RadioButton)Member(f, "rbUserDefinedDirectory")).Checked = true;
                     Click(f, "buttonOK");
                 };
                 h.Call("menuSettingsDirectories_Click", null, EventArgs.Empty);
-                Assert.Equal(new[] { Path.Combine(h.Folder, "Roboocyte2.accdb"), h.Folder, "" }, shown);
+                Assert.Equal(new[] { h.Database, h.Folder, "" }, shown);
                 string ini = File.ReadAllText(new RoboTools.ConfigFileHelper("Roboocyte2+.ini", h.Form.ProductName).GetUserAppSettingsIniFileName());
                 Assert.Contains("DefaultDirectoryIndex = 2", ini);
                 Assert.Contains("Roboocyte2PlusPlatesDirectory = " + own, ini);
@@ -372,7 +335,7 @@ namespace Roboocyte2Plus.Tests
                         MainForm f = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
                         if (f == null) return;
                         t.Dispose();
-                        h.AnswerDialog = d => { iniShown = ((Label)M(d, "lblIniFilePathDisplay")).Visible; d.Close(); };
+                        h.AnswerDialog = d => { iniShown = ((Label)Member(d, "lblIniFilePathDisplay")).Visible; d.Close(); };
                         Invoke(f, "menuSettingsDirectories_Click");
                         f.Close();
                     };

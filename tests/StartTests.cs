@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -30,7 +29,7 @@ namespace Roboocyte2Plus.Tests
                 h.Start();
                 Assert.Empty(h.Messages);
                 Assert.Contains("Open Plate from File System", EnabledFileItems(h));
-                Assert.Equal(Path.Combine(h.Folder, "Roboocyte2.accdb"), Robo2DB.Robo2DBManager.CurrentDatabase);
+                Assert.Equal(h.Database, Robo2DB.Robo2DBManager.CurrentDatabase);
             }
         }
     }
