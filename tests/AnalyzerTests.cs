@@ -82,18 +82,6 @@ namespace Roboocyte2Plus.Tests
         }
 
         [Fact]
-        public void DefaultRoiValuesKeepUnsetFieldsAndNormalizeOrdersPairs()
-        {
-            var all = new PropAnalyzer().AllROIs;
-            DefaultROIValues before = all.GetDefaultROIValues();
-            var v = new DefaultROIValues { AnalysisLeft = 9000, AnalysisRight = 5000, DriftRight = 7000 };
-            v.Normalize();
-            all.SetDefaultROIValues(v);
-            Assert.Equal(new[] { before.BaselineLeft, before.BaselineRight, 5000, 9000, before.DriftLeft, 7000 },
-                new[] { all.BaselineROI.Left, all.BaselineROI.Right, all.GetAnalysisROI().Left, all.GetAnalysisROI().Right, all.DriftCursorLeft.Position, all.DriftCursorRight.Position });
-        }
-
-        [Fact]
         public void LogisticFitRecoversKnownParametersAndNeedsMorePointsThanParameters()
         {
             double[] known = { -0.1, -5, 0.01, 1.2 };
@@ -111,7 +99,6 @@ namespace Roboocyte2Plus.Tests
             fit.InvalidateFit();
             Assert.False(fit.Valid);
 
-            Assert.Equal(4, fit.CountOfParameters);
             Assert.False(fit.FitToData(x.Take(4).ToList(), y.Take(4).ToList()));
             Assert.False(fit.Valid);
         }

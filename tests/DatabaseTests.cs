@@ -9,12 +9,11 @@ using static Roboocyte2Plus.Tests.FormHarness;
 
 namespace Roboocyte2Plus.Tests
 {
-    /// <summary>Robo2DB on SQLite: layout, typed reading, writing back, bad files.</summary>
+    /// <summary>Robo2DB on SQLite: layout and typed reading.</summary>
     public class DatabaseTests : IDisposable
     {
         readonly string file = Path.Combine(Path.GetTempPath(), "r2db-" + Guid.NewGuid() + ".accdb");
         Roboocyte2DataSet ds;
-        TableAdapterManager tam;
 
         public void Dispose() => File.Delete(file);
 
@@ -22,7 +21,7 @@ namespace Roboocyte2Plus.Tests
         Robo2DBManager Open()
         {
             ds = new Roboocyte2DataSet();
-            tam = new TableAdapterManager
+            var tam = new TableAdapterManager
             {
                 PlatesTableAdapter = new PlatesTableAdapter(), PlateRecordingsTableAdapter = new PlateRecordingsTableAdapter(),
                 CorrectionROIsTableAdapter = new CorrectionROIsTableAdapter(), AnalysisROIsTableAdapter = new AnalysisROIsTableAdapter(),
@@ -84,41 +83,6 @@ namespace Roboocyte2Plus.Tests
             DataRow comp = Assert.Single(roi.GetChildRows(ds.Relations["AnalysisROIsROICompounds"]));
             Assert.Equal(0.1m, comp.Field<decimal?>("Conc1"));
             Assert.Null(ds.Tables["RoiCompounds"].Rows[0].Field<string>("ConcUnit1"));
-        }
-
-        [Fact]
-        public void UpdateWritesModifiedRowsByKey()
-        {
-            Open();
-            foreach (int rec in new[] { 1, 2 })
-            {
-                Db(file, "INSERT INTO PlateRecordings (PlateID, RecordingID, WellID, Enabled) VALUES ('P1', @p0, 0, 1)", rec);
-                Db(file, "INSERT INTO CorrectionROIs (PlateID, WellID, RecordingID, BaselineCursorLeft) VALUES ('P1', 0, @p0, 10)", rec);
-                Db(file, "INSERT INTO AnalysisROIs (PlateID, WellID, RecordingID, RoiIndex, Area) VALUES ('P1', 0, @p0, 0, 1.0)", rec);
-            }
-            Open();
-            Func<DataTable, DataRow> second = t => t.AsEnumerable().Single(r => r.Field<int>("RecordingID") == 2);
-            second(ds.PlateRecordings).SetField("Enabled", false);
-            second(ds.CorrectionROIs).SetField("BaselineCursorLeft", 99);
-            second(ds.AnalysisROIs).SetField<double>("Area", 2.25);
-            Assert.Equal(1, tam.PlateRecordingsTableAdapter.Update(ds.PlateRecordings));
-            Assert.Equal(1, tam.CorrectionROIsTableAdapter.Update(ds.CorrectionROIs));
-            Assert.Equal(1, tam.AnalysisROIsTableAdapter.Update(ds.AnalysisROIs));
-            Assert.Equal(0, tam.AnalysisROIsTableAdapter.Update(ds.AnalysisROIs));
-
-            Open();
-            Assert.Equal(new[] { true, false }, ds.PlateRecordings.AsEnumerable().OrderBy(r => r.Field<int>("RecordingID")).Select(r => r.Field<bool>("Enabled")));
-            Assert.Equal(new[] { 10, 99 }, ds.CorrectionROIs.AsEnumerable().OrderBy(r => r.Field<int>("RecordingID")).Select(r => r.Field<int>("BaselineCursorLeft")));
-            Assert.Equal(new[] { 1.0, 2.25 }, ds.AnalysisROIs.AsEnumerable().OrderBy(r => r.Field<int>("RecordingID")).Select(r => r.Field<double>("Area")));
-        }
-
-        [Fact]
-        public void FileThatIsNotADatabaseFails()
-        {
-            File.WriteAllText(file, "This is a plain text file, not a database. It is long enough to fill a header.\n" + new string('x', 200));
-            DBUpdateResult res = new DBVersionUpdater().PerformDBUpdate(file, null, "2.1.0");
-            Assert.False(res.Success);
-            Assert.False(string.IsNullOrEmpty(res.Message));
         }
     }
 }

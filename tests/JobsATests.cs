@@ -122,15 +122,21 @@ namespace Roboocyte2Plus.Tests
         {
             using (var h = new FormHarness()) {
                 h.Start();
-                h.AnswerDialog = f => {
-                    ListView plates = f.Controls.OfType<ListView>().Single();
-                    Assert.Equal("Plate1", plates.Items.Cast<ListViewItem>().Single().Text);
-                    plates.Items[0].Selected = true;
-                    f.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
-                };
-                h.Get<ToolStripMenuItem>("menuFileOpenPlate").PerformClick();
-                Application.DoEvents();
-                Assert.Equal(h.Form.ProductName + " - Plate1", h.Form.Text);
+                // A plate whose file is in none of the plate folders opens nothing; found there, it opens.
+                File.Move(h.PlateFile, h.PlateFile + ".away");
+                foreach (bool found in new[] { false, true }) {
+                    if (found) File.Move(h.PlateFile + ".away", h.PlateFile);
+                    h.AnswerDialog = f => {
+                        ListView plates = f.Controls.OfType<ListView>().Single();
+                        Assert.Equal("Plate1", plates.Items.Cast<ListViewItem>().Single().Text);
+                        plates.Items[0].Selected = true;
+                        f.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                    };
+                    h.Get<ToolStripMenuItem>("menuFileOpenPlate").PerformClick();
+                    Application.DoEvents();
+                    Assert.Equal(h.Form.ProductName + (found ? " - Plate1" : ""), h.Form.Text);
+                }
+                Assert.Empty(h.Messages);
             }
         }
 
@@ -237,6 +243,8 @@ namespace Roboocyte2Plus.Tests
                 Application.DoEvents();
                 Assert.All(ListNames, n => Assert.False(h.Row(n, 3).Checked));
                 Assert.False((bool)Db(db, enabled));
+                // The row is written back by its key: no other recording changes.
+                Assert.Equal(1L, Db(db, "SELECT count(*) FROM PlateRecordings WHERE NOT Enabled"));
                 // While updates are suspended only the loaded data changes, until the window closes.
                 h.Form.GetType().GetField("isDBUpdateSuspended", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(h.Form, true);
                 h.Row("tlvLiquids", 3).Checked = true;

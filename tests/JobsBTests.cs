@@ -96,6 +96,8 @@ namespace Roboocyte2Plus.Tests
 
                 Select(h, 1, 6);
                 Assert.Equal("multiple recordings: (2)", plot.Labels[0].Text);
+                // The cursors were removed and added again under the same IDs.
+                Assert.Equal(new[] { 200000.0, 11800000.0 }, new[] { 3, 4 }.Select(d.GetLineCursorPos));
                 Assert.Equal(2, plot.Channels.Count);
                 Assert.Empty((IList)Member(d, "chAnnotations"));
             }

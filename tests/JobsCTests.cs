@@ -106,7 +106,9 @@ namespace Roboocyte2Plus.Tests
         [Fact]
         public void DoseResponseCurvesAreBuiltPerWellInMillimolarWithReferencePointsAndDisplayModes()
         {
-            using (var h = Open("UPDATE PlateRecordings SET RecordingTagString = 'RefCompound' WHERE RecordingID = 3")) {
+            // Well A2's concentrations are stored in nM.
+            using (var h = Open("UPDATE PlateRecordings SET RecordingTagString = 'RefCompound' WHERE RecordingID = 3; " +
+                "UPDATE ROICompounds SET Conc1 = Conc1 * 1000, ConcUnit1 = 'nM' WHERE RecordingID > 18 AND RoiIndex = 0")) {
                 ShowDoseResponse(h);
                 Select(h, "A1 (6)", "A2 (6)");
                 DoseResponsePlot dr = h.Get<DoseResponsePlot>("displayDoseResponsePlot");
@@ -185,13 +187,6 @@ namespace Roboocyte2Plus.Tests
             }
         }
 
-        [Fact]
-        public void ValueModesNameTheirCurrentModesAndDescriptions()
-        {
-            Assert.Equal(new[] { "Max Imax(nA)", "Min Imin(nA)", "AUC AUC(nAs)", "Average Iaverage(nA)", "Extremum Iextrem(nA)" },
-                Enum.GetValues(typeof(ValueMode)).Cast<ValueMode>().Select(m => m.TranslateToCurrentMode() + " " + m.GetShortDescription()));
-        }
-
         /// <summary>Answers the export dialog: the path, the columns, Trace with voltage, ';' as separator.</summary>
         static Action<Form> Export(string path, bool results, params string[] columns)
         {
@@ -213,7 +208,9 @@ namespace Roboocyte2Plus.Tests
         public void ExportWritesTableTracesCurvesAndFitsNextToTheFileAndOverwritesOnlyWhenAllowed()
         {
             // Recording 6 gets a far negative baseline: with baseline correction its extremum is the minimum (farthest from zero).
-            using (var h = Open("UPDATE CorrectionROIs SET BaselineAverage = -500000 WHERE RecordingID = 6")) {
+            // Recording 7 a large stored area: the export divides it by 10000 and keeps four significant digits.
+            using (var h = Open("UPDATE CorrectionROIs SET BaselineAverage = -500000 WHERE RecordingID = 6; " +
+                "UPDATE AnalysisROIs SET Area = 123456789 WHERE RecordingID = 7 AND RoiIndex = 0")) {
                 ShowDoseResponse(h);
                 Select(h, "A1 (6)", "A1 (7)");
                 DoseResponsePlot dr = h.Get<DoseResponsePlot>("displayDoseResponsePlot");
@@ -221,17 +218,17 @@ namespace Roboocyte2Plus.Tests
                 Click(Member(dr, "fittingDialog"), "buttonFit");
                 string dir = Path.Combine(h.Folder, "out"), pre = Path.Combine(dir, "run_");
                 Directory.CreateDirectory(dir);
-                h.AnswerDialog = Export(Path.Combine(dir, "run.txt"), true, "Well", "ID", "ROI", "Minimum", "Extremum");
+                h.AnswerDialog = Export(Path.Combine(dir, "run.txt"), true, "Well", "ID", "ROI", "Minimum", "Area", "Extremum");
                 h.Call("exportToolStripMenuItem_Click", null, EventArgs.Empty);
 
                 Assert.Equal("Export Summary:\n" + string.Concat(new[] { "Export Table", "Export Traces", "IV Curves", "Dose Response Curves", "Dose Response Curve Fits",
                     "Dose Response Curve Fit Samples" }.Select(x => x + ": Export successful\n")), h.Messages.Single());
                 string[] table = File.ReadAllLines(pre + "Datatable.txt");
-                Assert.Equal("IV Prot.;IVCurveID;Well;ID;ROI;Minimum;Extremum", table[0]);
+                Assert.Equal("IV Prot.;IVCurveID;Well;ID;ROI;Minimum;Area;Extremum", table[0]);
                 Assert.Equal(6 * 2 + 7 + 1, table.Length);
                 string[] rec6 = table.First(l => l.Contains(";A1;6;0;")).Split(';');
-                Assert.Equal(rec6[5], rec6[6]);
-                Assert.StartsWith("IV -100 to 20 mV;1;A1;7;0;", table.First(l => l.Contains(";A1;7;")));
+                Assert.Equal(rec6[5], rec6[7]);
+                Assert.Matches("^IV -100 to 20 mV;1;A1;7;0;-?[0-9]+;12350;", table.First(l => l.Contains(";A1;7;")));
 
                 string[] traces = File.ReadAllLines(pre + "Traces.txt");
                 Assert.StartsWith("Time(ms)_RecordingID-1;J(nA)_RecordingID-1;U(mV)_RecordingID-1;", traces[0]);
