@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 
 using PropRobo2Analyzer;
-using Analyzer = PropRobo2Analyzer.Analyzer;
 using AnalyzerResult = PropRobo2Analyzer.AnalyzerResult;
 
 namespace Roboocyte2Plus {

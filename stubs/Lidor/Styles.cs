@@ -23,8 +23,7 @@ namespace LidorSystems.IntegralUI.Style
 
   public class BorderCornerShape
   {
-    public CornerShape Shape { get; private set; }
-    public void SetCornerShape(CornerShape shape) { Shape = shape; }
+    public void SetCornerShape(CornerShape shape) { }
   }
 }
 

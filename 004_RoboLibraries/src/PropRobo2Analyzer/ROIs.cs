@@ -98,7 +98,4 @@ namespace PropRobo2Analyzer
     {
         public AnalysisROIs AllROIs { get; } = new AnalysisROIs();
     }
-
-    /// <summary>Only the target of the alias in DBListViewQueries.5.cs.</summary>
-    public class Analyzer { }
 }
