@@ -187,7 +187,7 @@ namespace Roboocyte2Plus.Tests
                 Assert.All(ListNames, n => Assert.Equal(new[] { "A1 (6)", "A1 (7) IV -100 to 20 mV", "A1 (4)", "A1" },
                     List(h, n).Nodes.Select(x => x.Content.ToString())));
                 // Recording 1 of A1: ROI 0 and 1 of the analysis, 500 Hz, 0.1 uM acetylcholine, one injected sample.
-                Assert.Equal("A1|1|1|0|-1|6946|0|2010|-1|-6.7658|2000|8000", Cells(h.Row("tlvResults", 1)));
+                Assert.Equal("A1|1|1|0|-1|6946|0|2010|-1|-6.7675|2000|8000", Cells(h.Row("tlvResults", 1)));
                 Assert.Equal("1", h.Row("tlvResults", 1).Nodes.Single().SubItems[3].Text);
                 Assert.StartsWith("A1|1|500|1900|", Cells(h.Row("tlvSettings", 1)));
                 Assert.Equal("A1|1|03/14/2024 09:00:00|500|-60|Std||VoltageClamp", Cells(h.Row("tlvInfo", 1)));
@@ -195,7 +195,7 @@ namespace Roboocyte2Plus.Tests
                 Assert.StartsWith("A1|1|recorder|alpha7 nAChR 1|50.6|03/11/2024 09:00:00|", Cells(h.Row("tlvInjectionInfos", 1)));
 
                 h.Get<ComboBox>("comboBoxTimeUnit").SelectedItem = "s";
-                Assert.Equal("A1|1|1|0|-1|6.946|0|2.010|-1|-6.7658|2.000|8.000", Cells(h.Row("tlvResults", 1)));
+                Assert.Equal("A1|1|1|0|-1|6.946|0|2.010|-1|-6.7675|2.000|8.000", Cells(h.Row("tlvResults", 1)));
             }
         }
 

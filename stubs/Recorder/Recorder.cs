@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using Mono.Data.Sqlite;
 using Nini.Config;
+using PropRobo2Analyzer;
+using Robo2Analyzer;
 using Robo2DB;
 using Robo2FileIO;
 using RoboPropDll;
@@ -167,6 +169,24 @@ namespace Recorder
             return recs;
         }
 
+        /// <summary>Analyses a recording with Robo2Analyzer as the program does: its ROIs and cursors, baseline correction on.</summary>
+        static AnalyzerResult Analyze(Rec r)
+        {
+            Func<int, long> us = k => Conv.SamplesToTime(k, r.Rate);
+            var analyzer = new RoiAnalyzer(new PropAnalyzer());
+            analyzer.AddNewRecording(r.ID, r.Well, 0);
+            analyzer.AddRawDataSegment(PropAmplifier.CHID_IC, r.ID, r.I.ToList(), r.V.ToList());
+            foreach (var (l, rt) in r.Rois.Skip(1)) {
+                analyzer.AddAdditionalAnalysisROI(us(l), us(rt));
+            }
+            analyzer.ApplyROIs();
+            var res = new AnalyzerResult { BaselineCorrectionOn = true };
+            analyzer.Analyze(r.ID, PropAmplifier.CHID_IC, r.Rate, new ROI(-3, us(r.Rois[0].l), us(r.Rois[0].r), EnROIType.STD_ANALYSIS),
+                new ROI(-3, us(r.BaseL), us(r.BaseR), EnROIType.BASELINE), new LineCursor(-3, us(r.DriftL), EnLineCursorType.DRIFTLINE),
+                new LineCursor(-3, us(r.DriftR), EnLineCursorType.DRIFTLINE), res);
+            return res;
+        }
+
         static void Exec(SqliteConnection c, string sql, params object[] values)
         {
             using (var cmd = new SqliteCommand(sql, c)) {
@@ -213,19 +233,16 @@ namespace Recorder
                             true, false, leakStim, leak ? r.FirstLeak : 0, leak ? LeakSweeps : 0, HoldingVoltage,
                             (int)(leak ? enLeakType.PN : enLeakType.none), r.IVIndex >= 0, r.IVIndex >= 0 ? r.Well + 1 : -1, r.IVIndex,
                             r.IVIndex >= 0 ? "IV -100 to 20 mV" : "", r.Voltage, r.Start);
-                        int baseAvg = (int)Math.Round(r.I.Skip(r.BaseL).Take(r.BaseR - r.BaseL).Average());
+                        // The stored results are those the program's analysis gives with baseline correction on, as the flags say.
+                        AnalyzerResult result = Analyze(r);
                         Insert(c, "CorrectionROIs", "PlateID, WellID, RecordingID, BaselineCursorLeft, BaselineCursorRight, " +
                             "DriftCorrectionCursorLeft, DriftCorrectionCursorRight, BaselineCorrectionOn, DriftCorrectionOn, BaselineAverage",
-                            plateID, r.Well, r.ID, r.BaseL, r.BaseR, r.DriftL, r.DriftR, true, false, baseAvg);
-                        // Baseline correction is on, so the stored results are those of the baseline-corrected trace.
+                            plateID, r.Well, r.ID, r.BaseL, r.BaseR, r.DriftL, r.DriftR, true, false, result.BaselineAverage);
                         for (int roi = 0; roi < r.Rois.Count; roi++) {
-                            var (l, rt) = r.Rois[roi];
-                            int[] s = r.I.Skip(l).Take(rt - l).Select(x => x - baseAvg).ToArray();
-                            int min = s.Min(), max = s.Max();
                             Insert(c, "AnalysisROIs", "PlateID, WellID, RecordingID, RoiIndex, Minimum, PosMinimum, Maximum, PosMaximum, " +
                                 "Average, Area, AnalysisCursorLeft, AnalysisCursorRight",
-                                plateID, r.Well, r.ID, roi, min, (l + Array.IndexOf(s, min)) * 1000 / r.Rate, max,
-                                (l + Array.IndexOf(s, max)) * 1000 / r.Rate, (int)Math.Round(s.Average()), s.Sum(x => (double)x) / r.Rate, l, rt);
+                                plateID, r.Well, r.ID, roi, result.GetMinimum(roi), result.GetPosMinimum(roi) / 1000, result.GetMaximum(roi),
+                                result.GetPosMaximum(roi) / 1000, result.GetAverage(roi), result.GetArea(roi), r.Rois[roi].l, r.Rois[roi].r);
                         }
                         if (r.ConcIndex < 0) {
                             continue;
