@@ -14,7 +14,7 @@ namespace ExtendedEnums
         public static EnumAttribute GetAttribute(this Enum value)
         {
             FieldInfo field = value.GetType().GetField(value.ToString());
-            return field?.GetCustomAttribute<EnumAttribute>();
+            return field != null ? field.GetCustomAttribute<EnumAttribute>() : null;
         }
     }
 }

@@ -36,7 +36,11 @@ namespace PropRobo2Analyzer
         /// <summary>Values per RoiIndex; an index not analysed reads as zeros.</summary>
         internal Dictionary<int, RoiValues> Rois { get; } = new Dictionary<int, RoiValues>();
 
-        RoiValues Roi(int roi) { return Rois.TryGetValue(roi, out RoiValues v) ? v : new RoiValues(); }
+        RoiValues Roi(int roi)
+        {
+            RoiValues v;
+            return Rois.TryGetValue(roi, out v) ? v : new RoiValues();
+        }
 
         public int GetMinimum(int roi) { return Roi(roi).Minimum; }
         public int GetMaximum(int roi) { return Roi(roi).Maximum; }

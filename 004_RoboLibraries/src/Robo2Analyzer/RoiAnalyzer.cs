@@ -133,7 +133,8 @@ namespace Robo2Analyzer
             int used = 0, length = leak.Length;
             for (int id = firstLeakRecID; id < firstLeakRecID + info.LeakSweeps; id++)
             {
-                if (id == recID || !recordings.TryGetValue(id, out Recording sweep) || sweep.Voltage.Count == 0)
+                Recording sweep;
+                if (id == recID || !recordings.TryGetValue(id, out sweep) || sweep.Voltage.Count == 0)
                 {
                     continue;
                 }

@@ -37,7 +37,7 @@ namespace Robo2DB
         public bool PlateInDatabase(string plateGuid, out string plateID)
         {
             DataRow row = dataSet.Tables["Plates"].AsEnumerable().FirstOrDefault(r => r.Field<string>("PlateGUID") == plateGuid);
-            plateID = row?.Field<string>("PlateID");
+            plateID = row != null ? row.Field<string>("PlateID") : null;
             return row != null;
         }
 

@@ -233,11 +233,17 @@ namespace Robo2DataDisplay
                 double left = Math.Min(c.Left, c.Right);
                 c.Right = Math.Max(c.Left, c.Right);
                 c.Left = left;
-                EvtROICursor?.Invoke(this, new ROICursorEventArgs(c.ID, (long)c.Left, (long)c.Right));
+                if (EvtROICursor != null)
+                {
+                    EvtROICursor(this, new ROICursorEventArgs(c.ID, (long)c.Left, (long)c.Right));
+                }
             }
             else
             {
-                EvtLineCursor?.Invoke(this, new LineCursorEventArgs(c.ID, (long)c.Left));
+                if (EvtLineCursor != null)
+                {
+                    EvtLineCursor(this, new LineCursorEventArgs(c.ID, (long)c.Left));
+                }
             }
         }
 

@@ -34,8 +34,8 @@ namespace Robo2FileIO
     public class RawDataReader
     {
         private BinaryReader reader;
-        // Segment start offsets in file order, with their recording and channel IDs.
-        private readonly List<(int rec, int ch, long pos)> segments = new List<(int, int, long)>();
+        // Recording ID, channel ID and start offset of each segment, in file order.
+        private readonly List<Tuple<int, int, long>> segments = new List<Tuple<int, int, long>>();
         private int next;
 
         public bool FileOpen { get { return reader != null; } }
@@ -54,7 +54,7 @@ namespace Robo2FileIO
                 long pos = r.BaseStream.Position;
                 int rec = r.ReadInt32(), ch = r.ReadInt32();
                 r.BaseStream.Seek(12, SeekOrigin.Current);
-                segments.Add((rec, ch, pos));
+                segments.Add(Tuple.Create(rec, ch, pos));
                 r.BaseStream.Seek(4L * r.ReadInt32(), SeekOrigin.Current);
             }
             reader = r;
@@ -62,7 +62,9 @@ namespace Robo2FileIO
 
         public void Close()
         {
-            reader?.Close();
+            if (reader != null) {
+                reader.Close();
+            }
             reader = null;
             segments.Clear();
             next = 0;
@@ -71,21 +73,21 @@ namespace Robo2FileIO
         /// <summary>The whole trace of a recording on a channel, or null when the file has none.</summary>
         public RawDataSegment ReadRecording(int recordingID, int channelID)
         {
-            int i = segments.FindIndex(s => s.rec == recordingID && s.ch == channelID);
+            int i = segments.FindIndex(s => s.Item1 == recordingID && s.Item2 == channelID);
             return i < 0 ? null : Read(i);
         }
 
         /// <summary>The next segment on the channel after the last one read, or null.</summary>
         public RawDataSegment ReadNextDataSegment(int channelID)
         {
-            int i = segments.FindIndex(next, s => s.ch == channelID);
+            int i = segments.FindIndex(next, s => s.Item2 == channelID);
             return i < 0 ? null : Read(i);
         }
 
         private RawDataSegment Read(int i)
         {
             next = i + 1;
-            reader.BaseStream.Position = segments[i].pos + 8;
+            reader.BaseStream.Position = segments[i].Item3 + 8;
             var seg = new RawDataSegment { TimeStamp = reader.ReadInt64(), Tick = reader.ReadInt32() };
             int n = reader.ReadInt32();
             seg.Data = new List<int>(n);

@@ -28,11 +28,13 @@ namespace RoboPropDll
             string guid = plate.GetString("GUID", null);
             string id = plate.GetString("PlateID", null);
             string layout = plate.GetString("Layout", null);
-            if (!Guid.TryParse(guid, out Guid g) || string.IsNullOrEmpty(id) || string.IsNullOrEmpty(layout)) {
+            Guid g;
+            if (!Guid.TryParse(guid, out g) || string.IsNullOrEmpty(id) || string.IsNullOrEmpty(layout)) {
                 return Tuple.Create(false, "Not a plate file: [Plate] needs GUID, PlateID and Layout");
             }
             var cfg = new IniConfigSource(plateIniFile).Configs[layout];
-            if (!int.TryParse(cfg.GetString("Rows", null), out int rows) || !int.TryParse(cfg.GetString("Columns", null), out int cols)) {
+            int rows, cols;
+            if (!int.TryParse(cfg.GetString("Rows", null), out rows) || !int.TryParse(cfg.GetString("Columns", null), out cols)) {
                 return Tuple.Create(false, "Plate layout " + layout + " not found in " + plateIniFile);
             }
             PlateInfo = new PlateInfo { guid = g, PlateID = id };
