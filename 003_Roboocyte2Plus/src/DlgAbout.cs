@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -27,11 +26,38 @@ namespace Roboocyte2Plus
 
     private void InitializeComponent()
     {
-      pictureBoxLogo = new PictureBox { Image = Properties.Resources.Roboocyte2__Logo, Location = new Point(12, 12), Size = new Size(48, 48), SizeMode = PictureBoxSizeMode.Zoom };
-      labelProduct = new Label { Location = new Point(72, 12), AutoSize = true, Font = new Font(Font.FontFamily, 12F, FontStyle.Bold) };
-      labelVersion = new Label { Location = new Point(72, 40), AutoSize = true };
-      labelDBVersion = new Label { Location = new Point(72, 62), AutoSize = true };
-      buttonOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(207, 96), Size = new Size(75, 23) };
+      pictureBoxLogo = new PictureBox();
+      labelProduct = new Label();
+      labelVersion = new Label();
+      labelDBVersion = new Label();
+      buttonOK = new Button();
+
+      // pictureBoxLogo
+      pictureBoxLogo.Image = Properties.Resources.Roboocyte2__Logo;
+      pictureBoxLogo.Location = new Point(12, 12);
+      pictureBoxLogo.Size = new Size(48, 48);
+      pictureBoxLogo.SizeMode = PictureBoxSizeMode.Zoom;
+
+      // labelProduct
+      labelProduct.Location = new Point(72, 12);
+      labelProduct.AutoSize = true;
+      labelProduct.Font = new Font(Font.FontFamily, 12F, FontStyle.Bold);
+
+      // labelVersion
+      labelVersion.Location = new Point(72, 40);
+      labelVersion.AutoSize = true;
+
+      // labelDBVersion
+      labelDBVersion.Location = new Point(72, 62);
+      labelDBVersion.AutoSize = true;
+
+      // buttonOK
+      buttonOK.Text = "OK";
+      buttonOK.DialogResult = DialogResult.OK;
+      buttonOK.Location = new Point(207, 96);
+      buttonOK.Size = new Size(75, 23);
+
+      // DlgAbout
       Controls.AddRange(new Control[] { pictureBoxLogo, labelProduct, labelVersion, labelDBVersion, buttonOK });
       AcceptButton = buttonOK;
       ClientSize = new Size(294, 131);

@@ -102,7 +102,7 @@ namespace Robo2DataDisplay
             }
         }
 
-        /// <summary>Kept for the callers; the fits below do not use it.</summary>
+        /// <summary>Stored only: ZoomToFitX and ZoomToFitY fit the axes to the data whatever its value.</summary>
         public bool LimitMinLower { get; set; } = true;
 
         /// <summary>Adds an empty strip docked at the top or bottom and returns its id.</summary>
@@ -160,7 +160,7 @@ namespace Robo2DataDisplay
             plot.Labels[0].Visible = visible;
         }
 
-        /// <summary>The stand-in's label cannot be edited by the user, so there is nothing to enable.</summary>
+        /// <summary>Does nothing: the plot's label is never editable.</summary>
         public void SetLabelEnabled(bool enabled)
         {
         }

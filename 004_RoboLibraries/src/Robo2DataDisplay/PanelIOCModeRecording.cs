@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 using Iocomp.Classes;
 
 namespace Robo2DataDisplay
@@ -93,10 +92,7 @@ namespace Robo2DataDisplay
             }
         }
 
-        /// <summary>
-        /// The X span divided by propGUI's current factor. MainForm.6 changes that factor first and then
-        /// multiplies the result by old/new factor, which gives the span in raw µs again.
-        /// </summary>
+        /// <summary>The visible X span divided by propGUI's current X unit factor: the span in µs while the axis shows that factor's unit.</summary>
         public double GetXAxisSpan()
         {
             return plot.XAxes[xAxisID].Span / propGUI.PlotAxisXUnitFactor;

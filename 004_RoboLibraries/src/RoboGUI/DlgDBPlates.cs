@@ -33,13 +33,43 @@ namespace RoboGUI
 
         private void InitializeComponent()
         {
-            labelDatabase = new Label { Location = new Point(12, 9), Size = new Size(440, 20), Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
-            listViewPlates = new ListView { View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false, Location = new Point(12, 32), Size = new Size(440, 260), Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right };
+            labelDatabase = new Label();
+            listViewPlates = new ListView();
+            buttonOK = new Button();
+            buttonCancel = new Button();
+
+            // labelDatabase
+            labelDatabase.Location = new Point(12, 9);
+            labelDatabase.Size = new Size(440, 20);
+            labelDatabase.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+
+            // listViewPlates
+            listViewPlates.View = View.Details;
+            listViewPlates.FullRowSelect = true;
+            listViewPlates.MultiSelect = false;
+            listViewPlates.HideSelection = false;
+            listViewPlates.Location = new Point(12, 32);
+            listViewPlates.Size = new Size(440, 260);
+            listViewPlates.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             listViewPlates.Columns.Add("Plate ID", 150);
             listViewPlates.Columns.Add("Plate file", 280);
             listViewPlates.DoubleClick += (s, e) => { DialogResult = DialogResult.OK; };
-            buttonOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(296, 302), Size = new Size(75, 23), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
-            buttonCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(377, 302), Size = new Size(75, 23), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+
+            // buttonOK
+            buttonOK.Text = "OK";
+            buttonOK.DialogResult = DialogResult.OK;
+            buttonOK.Location = new Point(296, 302);
+            buttonOK.Size = new Size(75, 23);
+            buttonOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+
+            // buttonCancel
+            buttonCancel.Text = "Cancel";
+            buttonCancel.DialogResult = DialogResult.Cancel;
+            buttonCancel.Location = new Point(377, 302);
+            buttonCancel.Size = new Size(75, 23);
+            buttonCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+
+            // DlgDBPlates
             Controls.AddRange(new Control[] { labelDatabase, listViewPlates, buttonOK, buttonCancel });
             AcceptButton = buttonOK;
             CancelButton = buttonCancel;
