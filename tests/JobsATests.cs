@@ -1,7 +1,10 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Iocomp.Instrumentation.Plotting;
 using LidorSystems.IntegralUI.Lists;
 using RoboTools;
 using Xunit;
@@ -211,6 +214,40 @@ namespace Roboocyte2Plus.Tests
                     Assert.All(ListNames, n => Assert.Equal(new[] { id.ToString() },
                         All(List(h, n).Nodes).Where(x => x.Selected).Select(x => x.SubItems[1].Text).Distinct()));
                 }
+            }
+        }
+
+        /// <summary>Clicks the shown row of a node in its second column as the user does, with Ctrl held or not.</summary>
+        static void ClickRow(TreeListView tlv, TreeListViewNode n, bool ctrl)
+        {
+            // Mono's ListView reads Ctrl from the keyboard state of its X11 driver.
+            const BindingFlags any = BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic;
+            object driver = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetField("driver", any).GetValue(null);
+            object keyboard = driver.GetType().GetField("Keyboard", any).GetValue(driver);
+            byte[] keys = (byte[])Member(keyboard, "key_state_table");
+            var rows = (ListView)Member(tlv, "list");
+            Rectangle r = ((ListViewItem)Member(n, "item")).Bounds;
+            var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + rows.Columns[0].Width + 5, r.Y + 3, 0);
+            keys[0x11] = (byte)(ctrl ? 0x80 : 0);
+            foreach (string m in new[] { "OnMouseDown", "OnMouseUp" }) typeof(Control).GetMethod(m, any).Invoke(Member(rows, "item_control"), new object[] { e });
+            keys[0x11] = 0;
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void CtrlClickingACollapsedIVHeaderAddsItsCurveAndAPlainClickReplacesTheSelection()
+        {
+            using (var h = new FormHarness().StartWithPlate()) {
+                h.SelectTree();
+                TreeListView tlv = List(h, "tlvResults");
+                Func<string, TreeListViewNode> header = s => tlv.Nodes.First(n => n.Content.ToString().StartsWith(s));
+                Plot plot = PlotOf(h.Get<object>("displayRecording"));
+                ClickRow(tlv, header("A1 (7)"), false);
+                ClickRow(tlv, header("A2 (7)"), true);
+                Assert.Equal("multiple recordings: (14)", plot.Labels[0].Text);
+                Assert.Equal(2, PlotOf(h.Get<object>("displayIVPlot")).Channels.Count);
+                ClickRow(tlv, header("B1 (7)"), false);
+                Assert.Equal("multiple recordings: (7)", plot.Labels[0].Text);
             }
         }
 

@@ -55,6 +55,13 @@ namespace Roboocyte2Plus.Tests
             return new[] { Member(c, "Left"), Member(c, "Right"), Member(c, "Visible") };
         }
 
+        /// <summary>Clicks a check box as the user does.</summary>
+        static void Click(CheckBox box)
+        {
+            typeof(CheckBox).GetMethod("OnClick", Any).Invoke(box, new object[] { EventArgs.Empty });
+            Application.DoEvents();
+        }
+
         /// <summary>Drags a cursor line of the recording plot from one time to another (ms on the X axis).</summary>
         static void Drag(FormHarness h, double fromMs, double toMs)
         {
@@ -66,12 +73,13 @@ namespace Roboocyte2Plus.Tests
             Application.DoEvents();
         }
 
+        static readonly string[] Boxes = { "BaselineLeft", "BaselineRight", "AnalysisLeft", "AnalysisRight", "DriftLeft", "DriftRight" };
+
         /// <summary>Fills the Set ROI Cursors dialog (baseline, analysis, drift; left then right) and presses a button.</summary>
         static Action<Form> Fill(string button, params string[] values)
         {
             return f => {
-                string[] boxes = { "BaselineLeft", "BaselineRight", "AnalysisLeft", "AnalysisRight", "DriftLeft", "DriftRight" };
-                for (int i = 0; i < values.Length; i++) f.Controls["textBox" + boxes[i]].Text = values[i];
+                for (int i = 0; i < values.Length; i++) f.Controls["textBox" + Boxes[i]].Text = values[i];
                 ((Button)f.Controls[button]).PerformClick();
             };
         }
@@ -129,10 +137,16 @@ namespace Roboocyte2Plus.Tests
                 Assert.InRange(Stored(h, "AnalysisROIs", "Maximum", 6), -5000, 5000);
                 Assert.InRange(double.Parse(h.Row("tlvResults", 6).SubItems[11].Text), 9960, 10040);
                 Assert.Equal(Result(h, 0).GetMinimum(0), Stored(h, "AnalysisROIs", "Minimum", 6));
+                // The recording's ROI 1 row keeps its own window.
+                Assert.Equal(new[] { "7000", "12000" }, new[] { 10, 11 }.Select(i => h.Row("tlvResults", 6).Nodes[0].SubItems[i].Text));
 
+                // The baseline ROI: with baseline subtraction on, the analysis ROIs' results follow the new baseline.
+                string area = h.Row("tlvResults", 6).SubItems[9].Text;
                 Drag(h, 1900, 3000);
                 Assert.InRange(Stored(h, "CorrectionROIs", "BaselineCursorRight", 6), 1490, 1510);
                 Assert.Equal(Result(h, 0).BaselineAverage, Stored(h, "CorrectionROIs", "BaselineAverage", 6));
+                Assert.Equal(Result(h, 0).GetMinimum(0), Stored(h, "AnalysisROIs", "Minimum", 6));
+                Assert.NotEqual(area, h.Row("tlvResults", 6).SubItems[9].Text);
 
                 // Suspended: the DataSet changes, the file not. The right drift cursor dropped left of the left one swaps them.
                 typeof(MainForm).GetField("isDBUpdateSuspended", Any).SetValue(h.Form, true);
@@ -148,14 +162,18 @@ namespace Roboocyte2Plus.Tests
         public void SetROICursorsAppliesTheTypedTimesReanalysesAndKeepsBoxesThatDoNotParse()
         {
             using (var h = Open(6)) {
-                h.AnswerDialog = Fill("buttonCancel", "1", "2", "3", "4", "5", "6");
+                string shown = null;
+                Action<Form> cancel = Fill("buttonCancel", "1", "2", "3", "4", "5", "6");
+                h.AnswerDialog = f => { shown = string.Join(" ", Boxes.Select(b => f.Controls["textBox" + b].Text)); cancel(f); };
                 h.Call("buttonSetROICursors_Click", null, EventArgs.Empty);
+                // The dialog shows the recording's own cursors (ms).
+                Assert.Equal("500 1900 2000 8000 200 11800", shown);
                 Assert.Equal(1900000.0, Roi(h, Baseline)[1]);
 
-                // ms; the analysis edges come in reversed, the left drift box does not parse (keeps 2 s).
+                // ms; the analysis edges come in reversed, the left drift box does not parse (keeps the recording's 200 ms).
                 h.AnswerDialog = Fill("buttonOK", "600", "1800", "9000", "3000", "x", "11000");
                 h.Call("buttonSetROICursors_Click", null, EventArgs.Empty);
-                Assert.Equal(new long[] { 300, 900, 1000, 5500, 1500, 4500 }, new[] { "BaselineCursorLeft", "BaselineCursorRight", "DriftCorrectionCursorLeft",
+                Assert.Equal(new long[] { 300, 900, 100, 5500, 1500, 4500 }, new[] { "BaselineCursorLeft", "BaselineCursorRight", "DriftCorrectionCursorLeft",
                     "DriftCorrectionCursorRight", "AnalysisCursorLeft", "AnalysisCursorRight" }.Select((c, i) => Stored(h, i < 4 ? "CorrectionROIs" : "AnalysisROIs", c, 6)));
                 Assert.Equal(new object[] { 3000000.0, 9000000.0, true }, Roi(h, Analysis));
                 Assert.Equal(new[] { "3000", "9000" }, new[] { 10, 11 }.Select(i => h.Row("tlvResults", 6).SubItems[i].Text));
@@ -165,16 +183,21 @@ namespace Roboocyte2Plus.Tests
         }
 
         [Fact]
-        public void RetrieveCursorsBringsCursorsOutsideTheVisibleSpanBack()
+        public void RetrieveCursorsMovesOnlyTheShownRecordingsCursorsOutsideTheVisibleSpan()
         {
-            using (var h = Open(7)) {
-                // 1 s shown; the default ROIs lie at 1-3 s, 4-10 s and 2 s / 20 s.
+            using (var h = Open(6)) {
+                // 0-5 s shown: only the right drift cursor (11.8 s) lies outside; it goes to 7/10 of the span.
+                h.Call("buttonRetrieveCursors_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { 200000.0, 3500000.0 }, new[] { 3, 4 }.Select(Display(h).GetLineCursorPos));
+                Assert.Equal(new object[] { 2000000.0, 8000000.0, true }, Roi(h, Analysis));
+                Assert.Equal(1750L, Stored(h, "CorrectionROIs", "DriftCorrectionCursorRight", 6));
+
+                // Recording 1 with all its cursors in view (0-12 s): none moves.
+                Select(h, 1);
                 h.Call("buttonZoomToFit_Click", null, EventArgs.Empty);
                 h.Call("buttonRetrieveCursors_Click", null, EventArgs.Empty);
-                Assert.Equal(new object[] { 399600.0, 499500.0, true }, Roi(h, Analysis));
-                Assert.Equal(new[] { 299700.0, 699300.0 }, new[] { 3, 4 }.Select(Display(h).GetLineCursorPos));
-                Assert.InRange(Stored(h, "CorrectionROIs", "DriftCorrectionCursorRight", 7), 698, 700);
-                Assert.InRange(Stored(h, "AnalysisROIs", "PosMinimum", 7), 399, 500);
+                Assert.Equal(new long[] { 250, 950, 100, 5900 }, new[] { "BaselineCursorLeft", "BaselineCursorRight", "DriftCorrectionCursorLeft",
+                    "DriftCorrectionCursorRight" }.Select(c => Stored(h, "CorrectionROIs", c, 1)));
             }
         }
 
@@ -188,8 +211,8 @@ namespace Roboocyte2Plus.Tests
                 Assert.False(leak.Enabled);
                 double traceMax = PlotOf(Display(h)).Channels[5].YMax;
 
-                baseline.Checked = false;
-                drift.Checked = true;
+                Click(baseline);
+                Click(drift);
                 Assert.Equal(0L, Db(h.Database, "SELECT SUM(BaselineCorrectionOn) FROM CorrectionROIs WHERE RecordingID <= 6"));
                 Assert.Equal(6L, Db(h.Database, "SELECT SUM(DriftCorrectionOn) FROM CorrectionROIs WHERE RecordingID <= 6"));
                 Assert.True(PlotOf(Display(h)).Channels[5].YMax < traceMax - 0.5);
@@ -201,12 +224,15 @@ namespace Roboocyte2Plus.Tests
                 Select(h, 1, 2, 3, 4, 5, 6);
                 Assert.Equal(CheckState.Indeterminate, baseline.CheckState);
                 Assert.Equal(1L, Stored(h, "CorrectionROIs", "BaselineCorrectionOn", 6));
+                // One click on the mixed box applies the state it then shows to all six.
+                Click(baseline);
+                Assert.Equal(baseline.Checked ? 6L : 0L, Db(h.Database, "SELECT SUM(BaselineCorrectionOn) FROM CorrectionROIs WHERE RecordingID <= 6"));
 
                 // Leak subtraction: only the LeakStim recording has it; the leak step current goes.
                 Select(h, 18);
                 Assert.True(leak.Enabled);
                 int before = Result(h, 0).GetMaximum(0);
-                leak.Checked = true;
+                Click(leak);
                 Assert.Equal(1L, Stored(h, "PlateRecordings", "LeakSubtractionOn", 18));
                 Assert.True(Result(h, 0).GetMaximum(0) < before - 40000);
                 Select(h, 6, 18);
@@ -222,6 +248,11 @@ namespace Roboocyte2Plus.Tests
                 Assert.InRange(Result(h, 0).GetPosMinimum(0), 6000000, 6999999);
                 Assert.InRange(Result(h, 0).GetPosMinimum(1), 7000000, 7100000);
                 Assert.InRange(Result(h, 0).GetPosMaximum(1), 11000000, 12000000);
+
+                // Recording 18, first in the selection, has no ROI 1; recording 19 of well A2 is analysed over its own.
+                h.SelectTree(0);
+                Select(h, 18, 19);
+                Assert.InRange(Result(h, 1).GetPosMinimum(1), 7000000, 7100000);
             }
         }
 

@@ -19,6 +19,7 @@ namespace Roboocyte2Plus.Tests
                 h.Start();
                 Assert.Contains(h.Messages, m => m.StartsWith("Could not find database: "));
                 Assert.Equal(new[] { "Export...", "Exit" }, EnabledFileItems(h));
+                Assert.False(h.Get<ToolStripButton>("toolStripButtonOpenPlate").Enabled);
             }
         }
 

@@ -565,7 +565,7 @@ namespace Roboocyte2Plus {
             this.checkBoxDriftCorrection.TabIndex = 2;
             this.checkBoxDriftCorrection.Text = "Drift Correction";
             this.checkBoxDriftCorrection.UseVisualStyleBackColor = true;
-            this.checkBoxDriftCorrection.CheckedChanged += new System.EventHandler(this.OnCheckBoxDriftCorrectionCheckedChanged);
+            this.checkBoxDriftCorrection.CheckStateChanged += new System.EventHandler(this.OnCheckBoxDriftCorrectionCheckedChanged);
             // checkBoxBaselineSubtraction
             this.checkBoxBaselineSubtraction.AutoSize = true;
             this.checkBoxBaselineSubtraction.Location = new System.Drawing.Point(17, 16);
@@ -574,7 +574,7 @@ namespace Roboocyte2Plus {
             this.checkBoxBaselineSubtraction.TabIndex = 1;
             this.checkBoxBaselineSubtraction.Text = "Baseline Subtraction";
             this.checkBoxBaselineSubtraction.UseVisualStyleBackColor = true;
-            this.checkBoxBaselineSubtraction.CheckedChanged += new System.EventHandler(this.OnCheckBoxBaselineSubtractionCheckedChanged);
+            this.checkBoxBaselineSubtraction.CheckStateChanged += new System.EventHandler(this.OnCheckBoxBaselineSubtractionCheckedChanged);
             // checkBoxLeakSubtraction
             this.checkBoxLeakSubtraction.AutoSize = true;
             this.checkBoxLeakSubtraction.Location = new System.Drawing.Point(17, 93);
@@ -583,7 +583,7 @@ namespace Roboocyte2Plus {
             this.checkBoxLeakSubtraction.TabIndex = 0;
             this.checkBoxLeakSubtraction.Text = "Leak Subtraction";
             this.checkBoxLeakSubtraction.UseVisualStyleBackColor = true;
-            this.checkBoxLeakSubtraction.CheckedChanged += new System.EventHandler(this.OnCheckBoxLeakSubtractionCheckedChanged);
+            this.checkBoxLeakSubtraction.CheckStateChanged += new System.EventHandler(this.OnCheckBoxLeakSubtractionCheckedChanged);
             // roboocyte2DataSet
             this.roboocyte2DataSet.DataSetName = "Roboocyte2_TestDataSet";
             this.roboocyte2DataSet.SchemaSerializationMode = System.Data.SchemaSerializationMode.IncludeSchema;

@@ -321,7 +321,7 @@ namespace Roboocyte2Plus
         {
             // The handler is detached while the state is set, so that this programmatic change
             // does not fire the handler and write the setting back to the recordings.
-            checkBoxBaselineSubtraction.CheckedChanged -= new System.EventHandler(OnCheckBoxBaselineSubtractionCheckedChanged);
+            checkBoxBaselineSubtraction.CheckStateChanged -= new System.EventHandler(OnCheckBoxBaselineSubtractionCheckedChanged);
             // Mixed states, or no information at all, both show as Indeterminate.
             if ((OneBaselineOff && OneBaselineOn) || (!OneBaselineOn && !OneBaselineOff))
             {
@@ -338,13 +338,13 @@ namespace Roboocyte2Plus
                     checkBoxBaselineSubtraction.CheckState = CheckState.Checked;
                 }
             }
-            checkBoxBaselineSubtraction.CheckedChanged += new System.EventHandler(OnCheckBoxBaselineSubtractionCheckedChanged);
+            checkBoxBaselineSubtraction.CheckStateChanged += new System.EventHandler(OnCheckBoxBaselineSubtractionCheckedChanged);
         }
 
         private void UpdateCheckBoxDriftCorrectionState(bool OneDriftOn, bool OneDriftOff)
         {
             // The handler is detached here for the same reason as for baseline subtraction.
-            checkBoxDriftCorrection.CheckedChanged -= new System.EventHandler(OnCheckBoxDriftCorrectionCheckedChanged);
+            checkBoxDriftCorrection.CheckStateChanged -= new System.EventHandler(OnCheckBoxDriftCorrectionCheckedChanged);
             if ((OneDriftOff && OneDriftOn) || (!OneDriftOn && !OneDriftOff))
             {
                 checkBoxDriftCorrection.CheckState = CheckState.Indeterminate;
@@ -360,12 +360,12 @@ namespace Roboocyte2Plus
                     checkBoxDriftCorrection.CheckState = CheckState.Checked;
                 }
             }
-            checkBoxDriftCorrection.CheckedChanged += new System.EventHandler(OnCheckBoxDriftCorrectionCheckedChanged);
+            checkBoxDriftCorrection.CheckStateChanged += new System.EventHandler(OnCheckBoxDriftCorrectionCheckedChanged);
         }
 
         private void UpdateCheckBoxLeakSubtractionState(bool OneLeakSubtractionOn, bool OneLeakSubtractionOff, bool atLeastOneLeakEanbled)
         {
-            checkBoxLeakSubtraction.CheckedChanged -= new System.EventHandler(OnCheckBoxLeakSubtractionCheckedChanged);
+            checkBoxLeakSubtraction.CheckStateChanged -= new System.EventHandler(OnCheckBoxLeakSubtractionCheckedChanged);
             // When no selected recording has leak subtraction enabled, the checkbox is disabled
             // and its check state is left unchanged.
             if (atLeastOneLeakEanbled)
@@ -391,7 +391,7 @@ namespace Roboocyte2Plus
             {
                 checkBoxLeakSubtraction.Enabled = false;
             }
-            checkBoxLeakSubtraction.CheckedChanged += new System.EventHandler(OnCheckBoxLeakSubtractionCheckedChanged);
+            checkBoxLeakSubtraction.CheckStateChanged += new System.EventHandler(OnCheckBoxLeakSubtractionCheckedChanged);
         }
 
         private CheckState GetBaselineCorrectionStateMultiple()

@@ -215,6 +215,16 @@ namespace Roboocyte2Plus
 
                         // Update item tags
                         WriteTlvCorrectionROIsResultFields(recInfo, result);
+
+                        // The analysis ROIs' results are taken less the new baseline average.
+                        if (recInfo.RecordingInfoFields.BaselineCorrectionOn)
+                        {
+                            WriteDBAnalysisROIsResultFields(recInfo, roboocyte2DataSet.Tables["AnalysisROIs"].AsEnumerable().Where(rois =>
+                                rois.Field<string>("PlateID") == plateSettings.PlateInfo.PlateID &&
+                                rois.Field<int>("WellID") == recInfo.RecordingInfoFields.WellID &&
+                                rois.Field<int>("RecordingID") == recInfo.RecordingInfoFields.RecordingID), result);
+                            WriteTlvAnalysisROIsResultFields(recInfo, result);
+                        }
                     }
                     else if (e.ID == AnalysisROIs.ANALYSIS_ROI_DISPLAY_ID)
                     {

@@ -239,6 +239,16 @@ namespace Roboocyte2Plus
               recInfo.RecordingInfoFields.SampleRate);
            
             LineCursor driftlineRight = new LineCursor(-3, driftCursorRight, EnLineCursorType.DRIFTLINE);
+
+            // The recording's further analysis ROIs are its own too, whichever recording the
+            // plot shows.
+            Analyzer.ResetToStandardROIs();
+            for (int roi = AnalyzerResult.STD_ANALYSIS_ROI + 1; roi < recInfo.AllRoiFields.AnalysisLeft.Count; roi++)
+            {
+                Analyzer.AddAdditionalAnalysisROI(Conv.SamplesToTime((int)recInfo.AllRoiFields.AnalysisLeft[roi], recInfo.RecordingInfoFields.SampleRate),
+                    Conv.SamplesToTime((int)recInfo.AllRoiFields.AnalysisRight[roi], recInfo.RecordingInfoFields.SampleRate));
+            }
+            Analyzer.ApplyROIs();
             Analyzer.Analyze(recInfo.RecordingInfoFields.RecordingID, recInfo.ChannelID,
                 recInfo.RecordingInfoFields.SampleRate,
                 analysisRoi, baselineRoi, driftLine, driftlineRight, result);
@@ -292,11 +302,11 @@ namespace Roboocyte2Plus
 
         private void WriteTlvAnalysisROIsDefaultAnalysisCursorFields(SelectedRecInfo recInfo, long left, long right)
         {
-            List<TreeListViewNode> items = listItemMaps.GetNodesFromRecID(tlvResults.Name, recInfo.RecordingInfoFields.RecordingID);
-            foreach (var item in items)
+            List<ListItemMapItem> items = listItemMaps.GetListItemsFromRecID(tlvResults.Name, recInfo.RecordingInfoFields.RecordingID);
+            foreach (var item in items.Where(i => i.RoiID == AnalyzerResult.STD_ANALYSIS_ROI))
             {
-                item.SubItems[10].Text = timeUnit.GetDisplayStringMuSec(left);
-                item.SubItems[11].Text = timeUnit.GetDisplayStringMuSec(right);
+                item.Node.SubItems[10].Text = timeUnit.GetDisplayStringMuSec(left);
+                item.Node.SubItems[11].Text = timeUnit.GetDisplayStringMuSec(right);
             }
         }
 

@@ -179,6 +179,7 @@ namespace Roboocyte2Plus
                     tsi.Enabled = enable;
                 }
             }
+            toolStripButtonOpenPlate.Enabled = menuFileOpenPlateFromFileSystem.Enabled;
         }
 
         private string GetDBFileName(IniConfigSource cfgSourceR2, IniConfigSource cfgSourceR2Plus, ConfigFileHelper cfhR2)

@@ -27,7 +27,7 @@ namespace LidorSystems.IntegralUI.Lists
       OwnerDraw = true, MultiSelect = false, Dock = DockStyle.Fill };
     SelectionMode selectionMode = SelectionMode.One;
     int suspended;
-    bool dirty, syncing, selectPending;
+    bool dirty, syncing, selectPending, extending;
     internal TreeListViewNode focused;
     TreeListViewNode focusedBefore;
     List<TreeListViewNode> selectedBefore;
@@ -46,9 +46,10 @@ namespace LidorSystems.IntegralUI.Lists
         if (!selectPending)
         {
           selectPending = true;
+          extending = (ModifierKeys & (Keys.Control | Keys.Shift)) != 0;
           selectedBefore = SelectedNodes;
           focusedBefore = focused;
-          foreach (TreeListViewNode n in All()) n.selected &= Shows(n);
+          foreach (TreeListViewNode n in All()) n.selected &= Shows(n) || extending;
           BeginInvoke((MethodInvoker)UserSelected);
         }
         ((TreeListViewNode)e.Item.Tag).selected = e.IsSelected;
@@ -176,13 +177,13 @@ namespace LidorSystems.IntegralUI.Lists
 
     /// <summary>
     /// One AfterSelect per user action that changed the selection or focus: the rows' selection goes
-    /// to the nodes, hidden nodes lose theirs.
+    /// to the nodes; hidden nodes keep theirs when the user extends the selection (Ctrl, Shift), else lose it.
     /// </summary>
     void UserSelected()
     {
       selectPending = false;
       if (list.FocusedItem != null) focused = (TreeListViewNode)list.FocusedItem.Tag;
-      foreach (TreeListViewNode n in All()) n.selected = Shows(n) && n.item.Selected;
+      foreach (TreeListViewNode n in All()) n.selected = Shows(n) ? n.item.Selected : extending && n.selected;
       list.Invalidate();
       if (focused != focusedBefore || !SelectedNodes.SequenceEqual(selectedBefore))
         AfterSelect?.Invoke(this, new ObjectEventArgs(focused));

@@ -23,46 +23,42 @@ namespace Robo2Analyzer
         readonly PropAnalyzer prop;
         readonly Dictionary<int, Recording> recordings = new Dictionary<int, Recording>();
 
-        // Pending drift cursors and additional ROIs (set by the Set/Add calls) and the applied ones
-        // (taken over by ApplyROIs), in µs. Analyze gets the baseline and analysis ROIs as arguments.
-        long driftL, driftR, appliedDriftL, appliedDriftR;
+        // Pending additional ROIs (set by AddAdditionalAnalysisROI) and the applied ones (taken over
+        // by ApplyROIs), in µs. Analyze gets the baseline and analysis ROIs and drift cursors as arguments.
         readonly List<long[]> extraRois = new List<long[]>();
         List<long[]> appliedExtraRois = new List<long[]>();
 
         public RoiAnalyzer(PropAnalyzer prop)
         {
             this.prop = prop;
-            ResetToStandardROIs();
         }
 
         #region ROIs
 
-        /// <summary>Takes the default ROI set of the PropAnalyzer and drops the additional ROIs.</summary>
+        /// <summary>Drops the additional ROIs; the PropAnalyzer's ROI set stays as it is.</summary>
         public void ResetToStandardROIs()
         {
-            AnalysisROIs all = prop.AllROIs;
-            SetDriftCursors(all.DriftCursorLeft.Position, all.DriftCursorRight.Position);
             extraRois.Clear();
             ApplyROIs();
         }
 
-        /// <summary>Nothing to keep: Analyze takes the baseline and analysis ROIs as arguments.</summary>
-        public void SetBaselineROI(long left, long right) { }
-        public void SetAnalysisROI(long left, long right) { }
-        public void SetDriftCursors(long left, long right) { driftL = left; driftR = right; }
-        public void SetDriftCursorLeft(long x) { driftL = x; }
-        public void SetDriftCursorRight(long x) { driftR = x; }
-        public long GetDriftCursorLeft() { return appliedDriftL; }
-        public long GetDriftCursorRight() { return appliedDriftR; }
+        /// <summary>The Set calls keep the ROIs and cursors (µs) in the PropAnalyzer's ROI set.</summary>
+        public void SetBaselineROI(long left, long right) { Set(new DefaultROIValues { BaselineLeft = left, BaselineRight = right }); }
+        public void SetAnalysisROI(long left, long right) { Set(new DefaultROIValues { AnalysisLeft = left, AnalysisRight = right }); }
+        public void SetDriftCursors(long left, long right) { Set(new DefaultROIValues { DriftLeft = left, DriftRight = right }); }
+        public void SetDriftCursorLeft(long x) { Set(new DefaultROIValues { DriftLeft = x }); }
+        public void SetDriftCursorRight(long x) { Set(new DefaultROIValues { DriftRight = x }); }
+        public long GetDriftCursorLeft() { return prop.AllROIs.DriftCursorLeft.Position; }
+        public long GetDriftCursorRight() { return prop.AllROIs.DriftCursorRight.Position; }
+
+        void Set(DefaultROIValues values) { prop.AllROIs.SetDefaultROIValues(values); }
 
         /// <summary>Adds an analysis ROI (µs); Analyze reports it under the next RoiIndex.</summary>
         public void AddAdditionalAnalysisROI(long left, long right) { extraRois.Add(new[] { left, right }); }
 
-        /// <summary>Makes the ROIs set since the last call the ones in use.</summary>
+        /// <summary>Makes the additional ROIs added since the last call the ones in use.</summary>
         public void ApplyROIs()
         {
-            appliedDriftL = driftL;
-            appliedDriftR = driftR;
             appliedExtraRois = new List<long[]>(extraRois);
         }
 
