@@ -219,10 +219,8 @@ namespace Roboocyte2Plus
                         // The analysis ROIs' results are taken less the new baseline average.
                         if (recInfo.RecordingInfoFields.BaselineCorrectionOn)
                         {
-                            WriteDBAnalysisROIsResultFields(recInfo, roboocyte2DataSet.Tables["AnalysisROIs"].AsEnumerable().Where(rois =>
-                                rois.Field<string>("PlateID") == plateSettings.PlateInfo.PlateID &&
-                                rois.Field<int>("WellID") == recInfo.RecordingInfoFields.WellID &&
-                                rois.Field<int>("RecordingID") == recInfo.RecordingInfoFields.RecordingID), result);
+                            WriteDBAnalysisROIsResultFields(recInfo, dbQueryHelper.GetAnalysisRoisFromDB(plateSettings.PlateInfo.PlateID,
+                                recInfo.RecordingInfoFields.WellID, recInfo.RecordingInfoFields.RecordingID), result);
                             WriteTlvAnalysisROIsResultFields(recInfo, result);
                         }
                     }
