@@ -42,6 +42,10 @@ namespace Roboocyte2Plus.Tests
             Assert.Equal(0, iv.AddChannel());
             Assert.Single(plot.Channels);
             Assert.Equal(firstColor, plot.Channels[0].Color);
+
+            // A value mode picked while no handler listens changes the mode and its axis label.
+            ((System.Windows.Forms.ToolStripButton)Member(iv, "buttonImax")).PerformClick();
+            Assert.Equal(ValueMode.Maximum.GetLabelYAxis(), plot.YAxes[0].TitleText);
         }
     }
 }

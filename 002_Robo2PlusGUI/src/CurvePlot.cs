@@ -73,8 +73,7 @@ namespace Robo2PlusGUI
             }
             set
             {
-                // Raises EvtChangeCurrentValue with no null check, so assigning this before any
-                // handler is attached throws.
+                // Raises EvtChangeCurrentValue when a handler is attached.
                 yValueMode = value;
 
                 // Update ToolBar entry
@@ -83,7 +82,10 @@ namespace Robo2PlusGUI
                 buttonHelpingCross.ToolTipText = "Toggle lines for " + yValueMode.GetShortDescription() + " = 0 and U = 0";
                 PlotAxisYLabel = yValueMode.GetLabelYAxis();
                 // Fires even when the new mode equals the old one.
-                EvtChangeCurrentValue(this, new EventArgs());
+                if (EvtChangeCurrentValue != null)
+                {
+                    EvtChangeCurrentValue(this, new EventArgs());
+                }
             }
         }
 

@@ -79,7 +79,7 @@ namespace Robo2PlusGUI
             // below, so every listed colour has one before DrawItem runs.
             if (this.mapOfBrushes.Count > 8 && this.mapOfBrushes.Count > (2 * this.drPlotCollection.Count))
             {
-                this.mapOfBrushes.Clear();
+                DisposeBrushes();
             }
 
             int indexToDefaultSelect = 0;
@@ -122,7 +122,7 @@ namespace Robo2PlusGUI
         public void ResetAll()
         {
             this.mapComboBoxIndex2DRCurveID.Clear();
-            this.mapOfBrushes.Clear();
+            DisposeBrushes();
             comboBoxDRCurves.Items.Clear();
             textBoxParameter1.Text = String.Empty;
             textBoxParameter2.Text = String.Empty;
@@ -131,6 +131,15 @@ namespace Robo2PlusGUI
         }
 
         #endregion ================================================
+
+        private void DisposeBrushes()
+        {
+            foreach (SolidBrush brush in this.mapOfBrushes.Values)
+            {
+                brush.Dispose();
+            }
+            this.mapOfBrushes.Clear();
+        }
 
         private List<double> GetDrcFitParams(DoseResponseCurve drc, bool showIntialParametersOfTheFit = false)
         {

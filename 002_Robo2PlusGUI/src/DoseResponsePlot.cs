@@ -222,7 +222,12 @@ namespace Robo2PlusGUI
 
             foreach (KeyValuePair<int, PlotChannelBase> c in traces)
             {
-                containsX = (c.Value.Count == 0);
+                // Empty channels, such as a cleared fit trace, add no range.
+                if (c.Value.Count == 0)
+                {
+                    continue;
+                }
+                containsX = false;
                 double yMin = c.Value.XMin;
                 if (yMin < xMin)
                 {
@@ -242,11 +247,11 @@ namespace Robo2PlusGUI
                 {
                     if (xMin == xMax)
                     {
-                        // A single x value on a log axis widens to whole decades. For 50, log10 is
-                        // 1.699, so lower = (int)1.199 = 1 and upper = (int)2.199 = 2, giving 10
-                        // to 100. The cast truncates toward zero.
-                        int lower = (int)(Math.Log10(xMin) - 0.5);
-                        int upper = (int)(Math.Log10(xMax) + 0.5);
+                        // A single x value on a log axis widens by half a decade each side, rounded
+                        // out to whole decades. For 50, log10 is 1.699, so lower = floor(1.199) = 1
+                        // and upper = ceiling(2.199) = 3, giving 10 to 1000.
+                        int lower = (int)Math.Floor(Math.Log10(xMin) - 0.5);
+                        int upper = (int)Math.Ceiling(Math.Log10(xMax) + 0.5);
 
                         xMin = Math.Pow(10, lower);
                         xMax = Math.Pow(10, upper);
@@ -281,7 +286,11 @@ namespace Robo2PlusGUI
             
             foreach (KeyValuePair<int, PlotChannelBase> c in traces)
             {
-                containsY = (c.Value.Count == 0);
+                if (c.Value.Count == 0)
+                {
+                    continue;
+                }
+                containsY = false;
                 double yTraceMin = c.Value.YMin;
                 if (yTraceMin < yMin)
                 {

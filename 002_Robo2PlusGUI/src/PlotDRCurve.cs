@@ -149,6 +149,12 @@ namespace Robo2PlusGUI
 
         public void Remove(DoseResponseCurveID drcID)
         {
+            // The curve's channel ids no longer map to it.
+            if (drCurves.ContainsKey(drcID))
+            {
+                mapPlotChannelIDToDrCurve.Remove(drCurves[drcID].ChannelID);
+                mapFittedCurvePlotChannelIDToDrCurve.Remove(drCurves[drcID].FittedChannelID);
+            }
             drCurves.Remove(drcID);
         }   
     }
