@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Iocomp.Instrumentation.Plotting;
 using LidorSystems.IntegralUI.Lists;
 using Mono.Data.Sqlite;
-using RoboTools;
 
 namespace Roboocyte2Plus.Tests
 {
@@ -38,9 +37,6 @@ namespace Roboocyte2Plus.Tests
             Folder = Path.Combine(home, "plates", Guid.NewGuid().ToString("N"));
             if (withPlate) {
                 PlateFile = Recorder.SamplePlate.Write(Folder);
-                // The form reads Plate.ini from the settings folder of the running program's product.
-                string plateIni = new ConfigFileHelper("Roboocyte2.ini", "Roboocyte2+").GetIniFileName("Plate.ini");
-                File.Copy(plateIni, new ConfigFileHelper("Roboocyte2.ini", Application.ProductName).GetIniFileName("Plate.ini"), true);
             }
             watcher.Tick += (s, e) => CloseDialogs();
             watcher.Start();
@@ -78,10 +74,10 @@ namespace Roboocyte2Plus.Tests
             Application.DoEvents();
         }
 
-        /// <summary>Selects the rows picked, with the rows below them, in the results list as a click does and lets the form handle it.</summary>
-        public void Select(Func<TreeListViewNode, bool> pick)
+        /// <summary>Selects the rows picked, with the rows below them, in a list (the results list unless named) as a click does and lets the form handle it.</summary>
+        public void Select(Func<TreeListViewNode, bool> pick, string list = "tlvResults")
         {
-            var tlv = Get<TreeListView>("tlvResults");
+            var tlv = Get<TreeListView>(list);
             FieldInfo busy = typeof(MainForm).GetField("inSelection", BindingFlags.Instance | BindingFlags.NonPublic);
             busy.SetValue(Form, true);
             Select(tlv.Nodes, false, pick);

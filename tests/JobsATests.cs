@@ -94,7 +94,7 @@ namespace Roboocyte2Plus.Tests
                 File.WriteAllText(otherID, text.Replace("PlateID=Plate1", "PlateID=Other"));
                 File.WriteAllText(newGuid, System.Text.RegularExpressions.Regex.Replace(text, "GUID=.*", "GUID=" + Guid.NewGuid()));
                 foreach (string f in new[] { newGuid, otherID }) File.Copy(Path.ChangeExtension(h.PlateFile, "xrd"), Path.ChangeExtension(f, "xrd"));
-                string plateIni = new ConfigFileHelper("Roboocyte2.ini", h.Form.ProductName).GetIniFileName("Plate.ini");
+                string plateIni = new ConfigFileHelper("Roboocyte2.ini", "Roboocyte2").GetIniFileName("Plate.ini");
                 string db = h.Database;
 
                 File.Move(plateIni, plateIni + ".away");
@@ -181,8 +181,10 @@ namespace Roboocyte2Plus.Tests
         [Fact]
         public void APlateRowOrWellFillsTheFiveListsWithTheDatabaseValuesInTheChosenUnit()
         {
-            using (var h = new FormHarness().StartWithPlate()) {
-                h.SelectTree();
+            using (var h = new FormHarness()) {
+                // An area so small that it takes more than 28 decimals.
+                Db(h.Database, "UPDATE AnalysisROIs SET Area = 1e-20 WHERE RecordingID = 2");
+                h.StartWithPlate().SelectTree();
                 Assert.Equal(16, List(h, "tlvResults").Nodes.Count);
                 h.SelectTree(1);
                 Assert.All(All(List(h, "tlvInfo").Nodes), n => Assert.StartsWith("B", n.Content.ToString()));
@@ -192,6 +194,7 @@ namespace Roboocyte2Plus.Tests
                 // Recording 1 of A1: ROI 0 and 1 of the analysis, 500 Hz, 0.1 uM acetylcholine, one injected sample.
                 Assert.Equal("A1|1|1|0|-1|6946|0|2010|-1|-6.7675|2000|8000", Cells(h.Row("tlvResults", 1)));
                 Assert.Equal("1", h.Row("tlvResults", 1).Nodes.Single().SubItems[3].Text);
+                Assert.Equal("0.000000000000000000000001", h.Row("tlvResults", 2).SubItems[9].Text);
                 Assert.StartsWith("A1|1|500|1900|", Cells(h.Row("tlvSettings", 1)));
                 Assert.Equal("A1|1|03/14/2024 09:00:00|500|-60|Std||VoltageClamp", Cells(h.Row("tlvInfo", 1)));
                 Assert.StartsWith("A1|1|0|2|Rack1|1|1|ND96|Acetylcholine|0.1|uM|", Cells(h.Row("tlvLiquids", 1)));
@@ -305,6 +308,13 @@ namespace Roboocyte2Plus.Tests
                 h.Start();
                 Assert.Equal(222, h.Get<SplitContainer>("splitContainerTreeList").SplitterDistance);
                 Assert.Equal(333, h.Get<SplitContainer>("splitContainerPlots").SplitterDistance);
+                // A window last placed on a monitor that is no longer there opens in the corner.
+                h.Form.Close();
+                var source = new Nini.Config.IniConfigSource(ini);
+                source.Configs["GUI"].Set("WindowLeft", SystemInformation.WorkingArea.Width + 100);
+                source.Save();
+                h.Start();
+                Assert.Equal(new Point(0, 0), h.Form.Location);
             }
         }
     }

@@ -2,9 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Iocomp.Classes;
 using Iocomp.Instrumentation.Plotting;
 using PropRobo2Analyzer;
 using Robo2DataDisplay;
@@ -123,6 +125,19 @@ namespace Roboocyte2Plus.Tests
 
                 Select(h, 6);
                 Assert.Equal(new[] { -60.0, -60.0 }, new[] { plot.Channels.Single().YMin, plot.Channels.Single().YMax });
+            }
+            // A recording whose voltage the raw data file lacks shows its current and no voltage.
+            using (var h = new FormHarness()) {
+                string xrd = Path.ChangeExtension(h.PlateFile, "xrd");
+                byte[] b = File.ReadAllBytes(xrd);
+                for (int p = 4; p < b.Length; p += 24 + 4 * BitConverter.ToInt32(b, p + 20)) {
+                    if (BitConverter.ToInt32(b, p) == 6 && BitConverter.ToInt32(b, p + 4) == RoboPropDll.PropAmplifier.CHID_UV) BitConverter.GetBytes(-1).CopyTo(b, p);
+                }
+                File.WriteAllBytes(xrd, b);
+                h.StartWithPlate().SelectTree(0, 0);
+                Select(h, 6);
+                Assert.Equal(6000, PlotOf(Display(h)).Channels.Single().Count);
+                Assert.Equal(0, PlotOf(h.Get<Control>("displayVoltage")).Channels.Cast<PlotChannelBase>().Sum(c => c.Count));
             }
         }
 

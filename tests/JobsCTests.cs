@@ -73,6 +73,11 @@ namespace Roboocyte2Plus.Tests
                 Click(iv, "buttonMarkerOn");
                 Click(iv, "buttonImin");
                 Assert.All(plot.Channels.Cast<PlotChannelTraceXY>(), c => Assert.False(c.Markers.Visible));
+                // An IV curve picked in the liquids or injection list is plotted too.
+                foreach (string list in new[] { "tlvLiquids", "tlvInjectionInfos" }) {
+                    h.Select(n => n.Content.ToString().StartsWith("A1 (7)"), list);
+                    Assert.Equal(7, ((PlotChannelBase)plot.Channels.Cast<object>().Single()).Count);
+                }
 
                 // Zoom box: a drag sets both axes; undo restores them; zoom to fit X and Y covers the points.
                 Click(iv, "buttonZoomBox");
@@ -209,8 +214,9 @@ namespace Roboocyte2Plus.Tests
         {
             // Recording 6 gets a far negative baseline: with baseline correction its extremum is the minimum (farthest from zero).
             // Recording 7 a large stored area: the export divides it by 10000 and keeps four significant digits.
+            // Recording 6's ROI 1 loses its compound: its row has none, not ROI 0's.
             using (var h = Open("UPDATE CorrectionROIs SET BaselineAverage = -500000 WHERE RecordingID = 6; " +
-                "UPDATE AnalysisROIs SET Area = 123456789 WHERE RecordingID = 7 AND RoiIndex = 0")) {
+                "UPDATE AnalysisROIs SET Area = 123456789 WHERE RecordingID = 7 AND RoiIndex = 0; DELETE FROM ROICompounds WHERE RecordingID = 6 AND RoiIndex = 1")) {
                 ShowDoseResponse(h);
                 Select(h, "A1 (6)", "A1 (7)");
                 DoseResponsePlot dr = h.Get<DoseResponsePlot>("displayDoseResponsePlot");
@@ -218,16 +224,17 @@ namespace Roboocyte2Plus.Tests
                 Click(Member(dr, "fittingDialog"), "buttonFit");
                 string dir = Path.Combine(h.Folder, "out"), pre = Path.Combine(dir, "run_");
                 Directory.CreateDirectory(dir);
-                h.AnswerDialog = Export(Path.Combine(dir, "run.txt"), true, "Well", "ID", "ROI", "Minimum", "Area", "Extremum");
+                h.AnswerDialog = Export(Path.Combine(dir, "run.txt"), true, "Well", "ID", "ROI", "Minimum", "Area", "Comp. 1", "Extremum");
                 h.Call("exportToolStripMenuItem_Click", null, EventArgs.Empty);
 
                 Assert.Equal("Export Summary:\n" + string.Concat(new[] { "Export Table", "Export Traces", "IV Curves", "Dose Response Curves", "Dose Response Curve Fits",
                     "Dose Response Curve Fit Samples" }.Select(x => x + ": Export successful\n")), h.Messages.Single());
                 string[] table = File.ReadAllLines(pre + "Datatable.txt");
-                Assert.Equal("IV Prot.;IVCurveID;Well;ID;ROI;Minimum;Area;Extremum", table[0]);
+                Assert.Equal("IV Prot.;IVCurveID;Well;ID;ROI;Minimum;Area;Comp. 1;Extremum", table[0]);
                 Assert.Equal(6 * 2 + 7 + 1, table.Length);
                 string[] rec6 = table.First(l => l.Contains(";A1;6;0;")).Split(';');
-                Assert.Equal(rec6[5], rec6[7]);
+                Assert.Equal(rec6[5], rec6[8]);
+                Assert.Equal(new[] { "Acetylcholine", "N/A" }, table.Where(l => l.Contains(";A1;6;")).Select(l => l.Split(';')[7]));
                 Assert.Matches("^IV -100 to 20 mV;1;A1;7;0;-?[0-9]+;12350;", table.First(l => l.Contains(";A1;7;")));
 
                 string[] traces = File.ReadAllLines(pre + "Traces.txt");

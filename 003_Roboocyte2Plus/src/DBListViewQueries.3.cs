@@ -30,7 +30,7 @@ namespace Roboocyte2Plus {
                             (recs.Field<int>("WellID") == wellID) &&
                             (recRoiList.Field<int>("RoiIndex") == AnalyzerResult.STD_ANALYSIS_ROI)
                         )
-	            orderby recs.Field<int>("RecordingID"), recs.Field<int>("RecordingSeries"),
+	            orderby recs.Field<int>("WellID"), recs.Field<int>("RecordingSeries"),
                         recs.Field<int>("RecordingID")
                 select NewResultListEntry(recs,recRoiList,corrRoiList);
 

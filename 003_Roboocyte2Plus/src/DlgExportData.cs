@@ -105,12 +105,19 @@ namespace Roboocyte2Plus
         }
 
         /// <summary>
-        /// Opens in the folder of the current path. The path only changes if the user confirms the
-        /// dialog.
+        /// Opens in the folder of the current path, or in the chooser's own folder when the path is
+        /// empty or not valid. The path only changes if the user confirms the dialog.
         /// </summary>
         private void buttonBrowse_Click(object sender, EventArgs e)
         {
-            String currentDir = Path.GetDirectoryName(ExportFilePath);
+            String currentDir = String.Empty;
+            try
+            {
+                currentDir = Path.GetDirectoryName(ExportFilePath);
+            }
+            catch (ArgumentException)
+            {
+            }
             this.saveFileDialog1.InitialDirectory = currentDir;
             this.saveFileDialog1.FileName = ExportFilePath;
             if (this.saveFileDialog1.ShowDialog() == DialogResult.OK)

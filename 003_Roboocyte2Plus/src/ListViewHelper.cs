@@ -521,17 +521,15 @@ namespace Roboocyte2Plus
 			}
 
 			// This assignment overwrites any FormatStyle set in the Text branch above. Every
-			// column shares this same colFormatStyle instance.
-			tlvc.FormatStyle = colFormatStyle;
+			// column gets its own copy of colFormatStyle.
+			tlvc.FormatStyle = (ListColumnFormatStyle)colFormatStyle.Clone();
 			tlvc.NormalStyle = colNormalStyle;
-			tlvc.HoverStyle = colSelectedStyle;
+			tlvc.HoverStyle = colHoverStyle;
 
 			// The tree-wide column alignment is overwritten on every call, so after all calls it
 			// holds the alignment of the last column added.
 			tlv.ColumnFormatStyle.ContentAlign = align;
-			// Because colFormatStyle is one shared object, setting ContentAlign here changes the
-			// alignment of every column that uses it. The value from the last call applies to all
-			// of them.
+			// Each column has its own FormatStyle, so this sets the alignment of this column only.
 			tlvc.FormatStyle.ContentAlign = align;
 
             tlv.Columns.Add(tlvc);

@@ -366,13 +366,15 @@ public partial class MainForm : Form
     private void AddInjectionInfosNodes(TreeListViewNode mainNode, InjectionInfoListEntry info, string wellName)
     {
         TreeListViewNode newNode = new TreeListViewNode(wellName);
-        // Injection entries never set the IV or series header flags in their tag.
+        // Entries below a header take its IV or series header flag, as in the other lists.
         bool hasIV = false;
         bool isSeries = false;
         var headerIndex = -1;
         if (mainNode != null)
         {
             mainNode.Nodes.Add(newNode);
+            hasIV = ((RecListViewItemTag)mainNode.Tag).IsIVCurveHeader;
+            isSeries = ((RecListViewItemTag)mainNode.Tag).IsSeriesHeader;
             // headerIndex is the parent header's index, or -1 for a top-level node.
             headerIndex = mainNode.Index;
         }
@@ -434,7 +436,7 @@ public partial class MainForm : Form
         int headerIndex = -1;
         if (mainNode != null)
         {
-            hasIV = ((RecListViewItemTag)mainNode.Tag).HasIVCurveHeader;
+            hasIV = ((RecListViewItemTag)mainNode.Tag).IsIVCurveHeader;
             isSeries = ((RecListViewItemTag)mainNode.Tag).IsSeriesHeader;
             headerIndex = mainNode.Index;
         }

@@ -436,13 +436,13 @@ namespace Roboocyte2Plus
                 // Consecutive selected nodes that carry the same recording ID produce only one
                 // entry, and nodes whose recording ID is -1 are never added. Duplicates that are
                 // not adjacent in SelectedNodes are still added.
-                if (tag.RecordingInfoFields.RecordingID == previousRecID || tag.RecordingInfoFields.RecordingID == -1) {
+                if (tag != null && (tag.RecordingInfoFields.RecordingID == previousRecID || tag.RecordingInfoFields.RecordingID == -1)) {
                     continue;
                 }
-                previousRecID = tag.RecordingInfoFields.RecordingID;
                 if (tag == null) {
                     DebugPrintList("Select group: item index: {0}", n.Index);
                 } else {
+                    previousRecID = tag.RecordingInfoFields.RecordingID;
                     DebugPrintList("list selected: well: {0}, recID: {1}, index: {2}",
                             tag.RecordingInfoFields.WellID,
                             tag.RecordingInfoFields.RecordingID,

@@ -374,20 +374,21 @@ namespace Roboocyte2Plus
         {
             // The UV channel is always read next to the data channel, and its Data is used
             // whenever the main segment is non-null. A recording with a main channel but no UV
-            // segment cannot reach the analyser through this path.
+            // segment reaches the analyser with an empty voltage trace.
             RawDataSegment dataSegment = dataReader.ReadRecording(recID, chID);
             RawDataSegment dataSegmentUV = dataReader.ReadRecording(recID, RoboPropDll.PropAmplifier.CHID_UV);
+            List<int> voltage = dataSegmentUV != null ? dataSegmentUV.Data : new List<int>();
             if (dataSegment != null)
             {
                 if (tryAdd)
                 {
                     Analyzer.AddRecordingIfNeeded(recID, wellID, dataSegment.TimeStamp);
-                    Analyzer.AddRawDataIfNeeded(chID, recID, dataSegment.Data, dataSegmentUV.Data);
+                    Analyzer.AddRawDataIfNeeded(chID, recID, dataSegment.Data, voltage);
                 }
                 else
                 {
                     Analyzer.AddNewRecording(recID, wellID, dataSegment.TimeStamp);
-                    Analyzer.AddRawDataSegment(chID, recID, dataSegment.Data, dataSegmentUV.Data);
+                    Analyzer.AddRawDataSegment(chID, recID, dataSegment.Data, voltage);
                 }
             }
             else

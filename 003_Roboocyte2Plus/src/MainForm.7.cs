@@ -61,6 +61,7 @@ namespace Roboocyte2Plus
             {
                 LoadPlate(dlgPlates.SelectedPlate);
             }
+            dlgPlates.Dispose();
         }
 
         #endregion

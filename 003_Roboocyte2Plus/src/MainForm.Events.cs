@@ -372,9 +372,8 @@ namespace Roboocyte2Plus
                 try
                 {
                     HandleTreeListSelection(tlv, true);
-                    // The flag is cleared only on the normal path. An exception thrown inside
-                    // UpdateOtherTlvSelectedStates is not caught here and would leave inSelection
-                    // true, so every later selection would be ignored.
+                    // The flag is cleared in finally as well, so an exception thrown inside
+                    // UpdateOtherTlvSelectedStates does not leave every later selection ignored.
                     inSelection = true;
                     UpdateOtherTlvSelectedStates(tlv);
                     inSelection = false;
@@ -386,6 +385,10 @@ namespace Roboocyte2Plus
                 catch (KeyNotFoundException kEx)
                 {
                     DisplayStandardErrorMessage("Error calculating values: " + kEx.Message + "\nProbably the raw data file is inconsistent with the database");
+                }
+                finally
+                {
+                    inSelection = false;
                 }
             }
         }
@@ -471,7 +474,10 @@ namespace Roboocyte2Plus
                 catch (NullReferenceException)
                 {
                 }
-                tlv.ResumeUpdate();
+                finally
+                {
+                    tlv.ResumeUpdate();
+                }
             }
         }
 

@@ -223,7 +223,7 @@ namespace Roboocyte2Plus
                 this.Width = AppSettings.WindowWidth;
                 this.Height = AppSettings.WindowHeight;
                 // second monitor possibly removed
-                if (SystemInformation.MonitorCount == 1 && this.Left >= SystemInformation.WorkingArea.Width) {
+                if (SystemInformation.MonitorCount == 1 && AppSettings.WindowLeft >= SystemInformation.WorkingArea.Width) {
                     this.Top = 0;
                     this.Left = 0;
                 } else {
@@ -468,10 +468,8 @@ namespace Roboocyte2Plus
 //-----------------------------------------------------------------------------   
         private Tuple<bool, String> GetPlateIniFilename()
         {
-            // The Roboocyte2 settings file name is paired with this product's name, not with
-            // Robo2ProductName as it is elsewhere, so Plate.ini is looked up under this
-            // application's folder.
-            ConfigFileHelper cfgHelper = new ConfigFileHelper(appSettingsFileNameRobo2, Application.ProductName);
+            // Plate.ini is looked up in the Roboocyte2 settings folder, where Roboocyte2.ini is.
+            ConfigFileHelper cfgHelper = new ConfigFileHelper(appSettingsFileNameRobo2, Robo2ProductName);
             String filename = cfgHelper.GetIniFileName("Plate.ini");
             if (File.Exists(filename)) {
                 IniConfigSource cfgSourcePlate = new IniConfigSource(filename);

@@ -44,10 +44,10 @@ namespace Roboocyte2Plus
         return 4;
 
       // Keeps about six significant digits below 1: 0.00123 has floor(log10) = -3, and -3 - 6 =
-      // -9, so nine decimals.
+      // -9, so nine decimals. Decimal.Round takes at most 28.
       int meaningfulDecimalPart = (int)Math.Floor(Math.Log10((double)v));
       meaningfulDecimalPart -= 6;
-      return Math.Abs(meaningfulDecimalPart);
+      return Math.Min(Math.Abs(meaningfulDecimalPart), 28);
     }
   }
 }

@@ -41,6 +41,7 @@ namespace LidorSystems.IntegralUI.Lists.Style
     public BorderCornerShape HeaderBorderCornerShape { get; } = new BorderCornerShape();
     /// <summary>Alignment of the cell text of every column sharing this style.</summary>
     public HorizontalAlignment ContentAlign { get; set; }
+    public object Clone() { return MemberwiseClone(); }
   }
 
   public class ListColumnColorStyle

@@ -70,8 +70,7 @@ namespace Recorder
             SetIni(new ConfigFileHelper("Roboocyte2.ini", "Roboocyte2").GetUserAppSettingsIniFileName(),
                 "Path", "PathPlateFiles", folder, "Database", "DatabaseFile", db);
             SetIni(new ConfigFileHelper("RoboInjectParams.ini", "Roboinject").GetUserAppSettingsIniFileName(), "Path", "PathPlateFiles", folder);
-            // The program reads Plate.ini from its own settings folder (product name Roboocyte2+).
-            SetIni(new ConfigFileHelper("Roboocyte2.ini", "Roboocyte2+").GetIniFileName("Plate.ini"),
+            SetIni(new ConfigFileHelper("Roboocyte2.ini", "Roboocyte2").GetIniFileName("Plate.ini"),
                 Layout, "Rows", Rows.ToString(), Layout, "Columns", Columns.ToString());
 
             Guid guid = Guid.NewGuid();

@@ -99,6 +99,8 @@ namespace Roboocyte2Plus.ExportingTools
         /// </summary>
         protected override void collectExportData()
         {
+            parameterIndexAndFitsForFitType.Clear();
+            typeOrderedFits.Clear();
             if (drCurveCollection.Count==0)
             {
                 return;

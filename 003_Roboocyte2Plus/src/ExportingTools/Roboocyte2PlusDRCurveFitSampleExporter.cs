@@ -69,9 +69,8 @@ namespace Roboocyte2Plus.ExportingTools
       this.fitCurveSamples = new Dictionary<DoseResponseCurveID, Tuple<List<double>, List<double>>>();
 
       this.SelectedValueMode = valueMode;
-      // Assigns the field directly, bypassing the minimum of 3 that the SampleCount setter
-      // enforces.
-      this.sampleCount = sampleCount;
+      // The SampleCount setter keeps at least 3 samples.
+      this.SampleCount = sampleCount;
       this.OverwriteExistingFile = overwriteExistingFile;
     }
 

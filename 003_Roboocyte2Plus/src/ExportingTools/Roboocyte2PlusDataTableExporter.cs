@@ -47,8 +47,7 @@ namespace Roboocyte2Plus.ExportingTools
             public int DbColIndex;      // ordinal position of column in data base
             public string ExportColName;    // name of the column in the export file
             /// <summary>
-            /// Holds the result of GetType() on the DataColumn object itself, read in
-            /// DetermineSelectedDBColumns.
+            /// Holds the DataType of the DataColumn, read in DetermineSelectedDBColumns.
             /// </summary>
             public Type ColType;            // type of column in the db (can lead to strange results for enums!)
             public Func<object, string> ExportConverter;    // Function to convert the db content into a string for the export file
@@ -192,7 +191,7 @@ namespace Roboocyte2Plus.ExportingTools
             ProtReferenceCol.DbTable = tabNamePlateRecordings;
             ProtReferenceCol.DbColName = "IVProtocolName";
             ProtReferenceCol.DbColIndex = dataSource.Tables[ProtReferenceCol.DbTable].Columns[ProtReferenceCol.DbColName].Ordinal;
-            ProtReferenceCol.ColType = dataSource.Tables[ProtReferenceCol.DbTable].Columns[ProtReferenceCol.DbColName].GetType();
+            ProtReferenceCol.ColType = dataSource.Tables[ProtReferenceCol.DbTable].Columns[ProtReferenceCol.DbColName].DataType;
             ProtReferenceCol.ExportColName = "IV Prot.";
             // The index is registered before Add, so it equals the position the entry gets in
             // exportColumns.
@@ -207,7 +206,7 @@ namespace Roboocyte2Plus.ExportingTools
             ivCurvId.DbTable = tabNamePlateRecordings;
             ivCurvId.DbColName = "IVCurveID";
             ivCurvId.DbColIndex = dataSource.Tables[ivCurvId.DbTable].Columns[ivCurvId.DbColName].Ordinal;
-            ivCurvId.ColType = dataSource.Tables[ivCurvId.DbTable].Columns[ivCurvId.DbColName].GetType();
+            ivCurvId.ColType = dataSource.Tables[ivCurvId.DbTable].Columns[ivCurvId.DbColName].DataType;
             ivCurvId.ExportColName = "IVCurveID";
             ivCurvId.ExportConverter = ListViewHelper.CommonStringConverter["Integer.Map.-1.to.NA"];
 
@@ -251,7 +250,7 @@ namespace Roboocyte2Plus.ExportingTools
                             aCol.ExportColName = viewName;
                         else
                             aCol.ExportColName = viewName + "-" + dbColName;
-                        aCol.ColType = dataSource.Tables[aCol.DbTable].Columns[dbColName].GetType();
+                        aCol.ColType = dataSource.Tables[aCol.DbTable].Columns[dbColName].DataType;
 
                         if (dbColNameOfSamplingDependentColumns.Contains(dbColName))
                         { // handle columns in a special way: they are stored as sampling dependent in the db, but shall be converted independent of sampling rate:
@@ -545,6 +544,9 @@ namespace Roboocyte2Plus.ExportingTools
                             // compounds, one row is written per compound.
                             if (ahRow.GetChildRows(appliedCompoundrelation).Count() == 0)
                             {
+                                // No compound values of an earlier analysis ROI stay in the row.
+                                foreach (int exportIndex in mapDBTableToExportColumns[tabNameRoiCompounds])
+                                    templateRow[exportIndex] = null;
                                 // The same templateRow list is passed each time and then changed.
                                 // The callback must use its contents before returning rather than
                                 // keep the reference.

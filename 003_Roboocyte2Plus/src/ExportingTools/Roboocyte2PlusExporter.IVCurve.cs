@@ -46,6 +46,8 @@ namespace Roboocyte2Plus.ExportingTools
         protected override void collectExportData()
         {
             decimal current;
+            ivCurves.Clear();
+            ivCurveFirstRecordingID.Clear();
             foreach (SelectedRecInfo sri in selRecInfos.selRecInfoList)
             {
                 // IV header entries themselves, entries without a header and disabled recordings

@@ -125,7 +125,11 @@ namespace Roboocyte2Plus.ExportingTools
     public Tuple<bool, string> ExportData()
     {
       // Must run before the export flag is read and before the exporter is created, because it
-      // fills the header and type lists passed in here.
+      // fills the header and type lists passed in here. A further export from this instance
+      // collects them anew.
+      exportHeader.Clear();
+      exportTypes.Clear();
+      maxRowCount = 0;
       this.collectExportData();
 
       if (somethingToExport == false)

@@ -76,6 +76,7 @@ namespace Roboocyte2Plus.ExportingTools
 
     protected override void collectExportData()
     {
+      this.recordingTraces.Clear();
       foreach (SelectedRecInfo selRecInfo in selRecInfos.selRecInfoList)
       {
         // Header rows and disabled recordings contribute no columns.
