@@ -372,11 +372,10 @@ namespace Roboocyte2Plus
                 try
                 {
                     HandleTreeListSelection(tlv, true);
-                    // The flag is cleared in finally as well, so an exception thrown inside
+                    // The flag is cleared in finally, so an exception thrown inside
                     // UpdateOtherTlvSelectedStates does not leave every later selection ignored.
                     inSelection = true;
                     UpdateOtherTlvSelectedStates(tlv);
-                    inSelection = false;
                 }
                 catch (ArgumentOutOfRangeException aEx)
                 {
